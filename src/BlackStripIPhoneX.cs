@@ -1,0 +1,26 @@
+using UnityEngine;
+
+public class BlackStripIPhoneX : MonoBehaviour
+{
+    public GameObject[] Stripes;
+	
+    void Start()
+    {
+        if (Stripes == null)
+        {
+            return;
+        }
+        foreach (GameObject Stripe in Stripes)
+        {
+            bool iPhoneX = IsIPhoneX();
+            Stripe.SetActive(iPhoneX);
+        }
+    }
+
+    public static bool IsIPhoneX()
+    {
+        // Example: 2436x1125 gives about 2.17, inside the range. 16:9 gives 1.78.
+        float AspectRatio = (float)Screen.width / (float)Screen.height;
+        return AspectRatio > 2.1f && AspectRatio < 2.2f;
+    }
+}
