@@ -5,10 +5,13 @@ public static class SteamWrapper
 {
     public static void Init()
     {
+        Steamworks.SteamAPI.Init();
     }
 
     public static void ReportAchievement(Achievements achievement)
     {
+        Steamworks.SteamUserStats.SetAchievement(achievement.ToString());
+        Steamworks.SteamUserStats.StoreStats();
     }
 
     /// <summary>

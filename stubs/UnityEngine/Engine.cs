@@ -43,6 +43,7 @@ namespace UnityEngine
 
         public static void Frame(float deltaTime = 1f / 60f)
         {
+            Networking.UnityWebRequest.Pump();
             Time.BeginFrame(deltaTime);
             foreach (Action a in s_nextFrame.ToArray()) { s_nextFrame.Remove(a); a(); }
             RunStarts();

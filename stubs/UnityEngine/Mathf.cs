@@ -9,7 +9,11 @@ namespace UnityEngine
         public const float Deg2Rad = (float)(Math.PI / 180.0);
         public const float Rad2Deg = (float)(180.0 / Math.PI);
 
+        public const float PI = (float)Math.PI;
+
         public static float Abs(float f) => Math.Abs(f);
+
+        public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
 
         // 1 for zero and positive values, -1 otherwise.
         public static float Sign(float f) => f >= 0f ? 1f : -1f;
@@ -18,6 +22,7 @@ namespace UnityEngine
 
         public static float Ceil(float f) => (float)Math.Ceiling(f);
         public static int CeilToInt(float f) => (int)Math.Ceiling(f);
+        public static int RoundToInt(float f) => (int)Math.Round(f, MidpointRounding.ToEven);
 
         public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
         public static int Clamp(int value, int min, int max) => value < min ? min : value > max ? max : value;

@@ -30,7 +30,7 @@ namespace Quadanor.Riddlord
         public Animator CursorAnimator;
         public RectTransform CursorContainerTransform;
         public RectTransform ParentTransform;
-        public Camera Camera;
+        public UnityEngine.Camera Camera;
 
         public Vector2 ScreenPoint;
         public Vector2 LocalPoint;

@@ -125,8 +125,8 @@ namespace Quadanor.Core.User
 				// The saved last active user is overwritten with null, so it is not restored on
 				// the next start.
 				MetaSerializer.SerializeToJson(null,
-					path: m_savingPath,
-					name: m_savingLastActiveUserName);
+					Path: m_savingPath,
+					ComponentName: m_savingLastActiveUserName);
 			}
 
 			// Contains and Remove use reference equality, so the profile must be the instance held
@@ -150,8 +150,8 @@ namespace Quadanor.Core.User
 
 				// save last active user
 				MetaSerializer.SerializeToJson(currentUser,
-					path: m_savingPath,
-					name: m_savingLastActiveUserName);
+					Path: m_savingPath,
+					ComponentName: m_savingLastActiveUserName);
 			}
 		}
 
@@ -166,7 +166,7 @@ namespace Quadanor.Core.User
 				// The restored profile is a new instance, not the one in the users list, so
 				// reference comparisons against list entries fail for it.
 				var lastActiveUser = MetaSerializer.DeserializeFromJson<Profile>(
-					path: m_savingPath, name: m_savingLastActiveUserName) as Profile;
+					Path: m_savingPath, ComponentName: m_savingLastActiveUserName) as Profile;
 
 				if (lastActiveUser != null)
 				{
@@ -197,10 +197,10 @@ namespace Quadanor.Core.User
 		public static void DeleteAllUsers()
 		{
 			// remove users container
-			MetaSerializer.Delete(path: m_savingPath, name: m_savingUserProfilesName);
+			MetaSerializer.Delete(Path: m_savingPath, ComponentName: m_savingUserProfilesName);
 
 			// and the last active user
-			MetaSerializer.Delete(path: m_savingPath, name: m_savingLastActiveUserName);
+			MetaSerializer.Delete(Path: m_savingPath, ComponentName: m_savingLastActiveUserName);
 		}
 
 		/// <summary>

@@ -7,6 +7,7 @@ using Quadanor.Core.ConditionReaction;
 
 namespace Quadanor.Riddlord.Interactions
 {
+    using Camera = UnityEngine.Camera;
     /// <summary>
     /// Erases a mask texture wherever the brush or the knife touches the mesh.
     /// </summary>

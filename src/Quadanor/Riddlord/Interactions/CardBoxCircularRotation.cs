@@ -8,6 +8,7 @@ using UnityEngine.EventSystems;
 
 namespace Quadanor.Riddlord.Interactions
 {
+    using Camera = UnityEngine.Camera;
     /// <summary>
     /// Turns a ring one SnappingStep about a local axis when the pointer sweeps around the ring's
     /// screen centre.

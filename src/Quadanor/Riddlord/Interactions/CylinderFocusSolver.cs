@@ -1,8 +1,4 @@
-using Quadanor.Common.UI;
 using Quadanor.Core;
-using Quadanor.Core.Dialogues;
-using Quadanor.DecisionSystem.Data;
-using Quadanor.DecisionSystem.Game;
 using Quadanor.Riddlord.Inventory;
 using System.Collections;
 using System.Collections.Generic;

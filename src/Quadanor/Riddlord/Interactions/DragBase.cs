@@ -7,6 +7,7 @@ using Quadanor.Core;
 
 namespace Quadanor.Riddlord.Interactions
 {
+    using Camera = UnityEngine.Camera;
     /// <summary>
     /// Chooses which named camera a drag uses when none is assigned.
     /// </summary>

@@ -1,12 +1,5 @@
-using Quadanor.Common.Loading;
-using Quadanor.Common.UI;
 using Quadanor.Core;
-using Quadanor.Core.Camera;
 using Quadanor.Core.ConditionReaction;
-using Quadanor.Core.Dialogues;
-using Quadanor.DecisionSystem.Data;
-using Quadanor.DecisionSystem.Game;
-using Quadanor.Riddlord.Cutscenes;
 using Quadanor.Riddlord.Data;
 using Quadanor.Riddlord.Inventory;
 using System.Collections.Generic;
@@ -15,6 +8,7 @@ using UnityEngine.Events;
 
 namespace Quadanor.Riddlord.Interactions
 {
+    using Camera = UnityEngine.Camera;
     /// <summary>
     /// Solved when every ray sits in a socket of its colour.
     /// </summary>

@@ -1,12 +1,5 @@
-using Quadanor.Common.Loading;
-using Quadanor.Common.UI;
 using Quadanor.Core;
-using Quadanor.Core.Camera;
 using Quadanor.Core.ConditionReaction;
-using Quadanor.Core.Dialogues;
-using Quadanor.DecisionSystem.Data;
-using Quadanor.DecisionSystem.Game;
-using Quadanor.Riddlord.Cutscenes;
 using Quadanor.Riddlord.Data;
 using Quadanor.Riddlord.Inventory;
 using System.Collections;

@@ -8,6 +8,7 @@ using UnityEngine.EventSystems;
 
 namespace Quadanor.Riddlord.Interactions
 {
+    using Camera = UnityEngine.Camera;
     /// <summary>
     /// Dial lock that turns about local Z in fixed steps. Each time the accumulated drag passes
     /// DragThreshold pixels, it moves exactly one step. IsInCorrectPosition is true when the

@@ -5,6 +5,7 @@ using UnityEngine;
 using UnityEngine.Events;
 namespace Quadanor.Riddlord.Interactions
 {
+    using Camera = UnityEngine.Camera;
     /// <summary>
     /// Holds the hemisphere graph, does the pathfinding and checks that every line sums to 20.
     /// </summary>

@@ -6,6 +6,7 @@ using UnityEngine.Events;
 using UnityEngine.EventSystems;
 namespace Quadanor.Riddlord.Interactions
 {
+    using Camera = UnityEngine.Camera;
     /// <summary>
     /// Dial lock: each drag past DragThreshold turns the dial one step, and a change of turning
     /// direction moves on to the next digit of the code.

@@ -5,6 +5,7 @@ using UnityEngine;
 
 namespace Quadanor.Riddlord.Interactions
 {
+    using Camera = UnityEngine.Camera;
     public class PuzzleTube : Singleton<PuzzleTube>
     {
         public Camera MainCamera;

@@ -1,10 +1,9 @@
 using Quadanor.Core;
 using Quadanor.Core.App;
-using Quadanor.Core.Config;
 using Quadanor.Core.ConditionReaction;
 using Quadanor.Core.Localization;
 using Quadanor.Core.User;
-using Quadanor.Riddlord.Spawners;
+using Quadanor.Riddlord.Inventory.Items;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,0 +1,9 @@
+namespace Quadanor.Riddlord.Interactions
+{
+    public enum Axis
+    {
+        X,
+        Y,
+        Z
+    }
+}
