@@ -1,7 +1,7 @@
 using System;
 using JWT;
 using JWT.Algorithms;
-using JWT.Serializers;
+using JWT.Exceptions;
 using Xunit;
 
 namespace Game.Tests

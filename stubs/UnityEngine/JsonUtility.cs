@@ -68,7 +68,7 @@ namespace UnityEngine
                 foreach (Type t in chain)
                     foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     {
-                        if (f.IsInitOnly || f.IsNotSerialized || f.Name.Contains("<")) continue;
+                        if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute)) || f.Name.Contains("<")) continue;
                         if (f.IsPublic || f.IsDefined(typeof(SerializeField), true)) members.Add(f);
                     }
                 return members;
