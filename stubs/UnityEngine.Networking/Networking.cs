@@ -106,6 +106,13 @@ namespace UnityEngine.Networking
                         Copy(stream, body);
                     }
                 }
+                else if (uri.Host != "127.0.0.1" && uri.Host != "localhost" && uri.Host != "[::1]")
+                {
+                    // The stand-in reaches only this machine: other hosts fail at once, with no connection or DNS look-up.
+                    m_error = "Cannot resolve destination host";
+                    m_networkError = true;
+                    Interlocked.Exchange(ref m_responseCode, 0);
+                }
                 else
                 {
                     using (var request = new HttpRequestMessage(HttpMethod.Get, uri))

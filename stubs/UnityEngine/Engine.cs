@@ -69,16 +69,23 @@ namespace UnityEngine
         /// <summary>Clears every object, scene, coroutine, input and time value, for a new test or run.</summary>
         public static void Reset()
         {
+            // Objects are destroyed as a scene unload would, so their OnDisable and OnDestroy take off what they hooked.
+            foreach (GameObject go in AllGameObjects().Where(g => g.transform.parent == null))
+            {
+                try { DestroyNow(go); } catch (Exception) { }
+            }
             foreach (Object o in s_objects.ToArray()) o.m_destroyed = true;
             s_objects.Clear(); s_startQueue.Clear(); s_coroutines.Clear(); s_invokes.Clear(); s_destroyQueue.Clear(); s_nextFrame.Clear();
             s_fixedAccumulator = 0f;
             Time.Reset();
             Input.Reset();
             Screen.Reset();
+            SystemInfo.Reset();
             SceneManager.Reset();
             Resources.Reset();
             PlayerPrefs.Reset();
             Application.Reset();
+            Debug.Messages.Clear();
             ResetHooks?.Invoke();
         }
 

@@ -156,6 +156,8 @@ namespace UnityEngine
 
         public Transform transform => m_gameObject.transform;
 
+        public override string name { get => m_gameObject.name; set => m_gameObject.name = value; }
+
         public string tag { get => gameObject.tag; set => gameObject.tag = value; }
 
         public bool CompareTag(string t) { return gameObject.tag == t; }

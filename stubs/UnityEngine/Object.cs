@@ -12,7 +12,7 @@ namespace UnityEngine
         internal bool m_destroyed;
         internal bool m_destroyQueued;
 
-        public string name { get; set; }
+        public virtual string name { get; set; }
 
         public HideFlags hideFlags { get; set; }
 

@@ -42,7 +42,7 @@ namespace UnityEngine
 
         public static void OpenURL(string url) { OpenedUrls.Add(url); Debug.Log("Application.OpenURL " + url); }
 
-        internal static void Reset() { QuitRequested = false; OpenedUrls.Clear(); platform = RuntimePlatform.LinuxPlayer; systemLanguage = SystemLanguage.English; }
+        internal static void Reset() { QuitRequested = false; OpenedUrls.Clear(); dataPath = AppContext.BaseDirectory.TrimEnd('/', '\\'); platform = RuntimePlatform.LinuxPlayer; systemLanguage = SystemLanguage.English; }
     }
 
     /// <summary>Kept in PlayerPrefs.json under persistentDataPath.</summary>
@@ -213,11 +213,15 @@ namespace UnityEngine
 
     public static class SystemInfo
     {
-        public static string operatingSystem { get; set; } = "Linux";
-        public static int graphicsShaderLevel { get; set; } = 50;
-        public static int processorCount { get; set; } = Environment.ProcessorCount;
-        public static int systemMemorySize { get; set; } = 8192;
-        public static string deviceModel { get; set; } = "PC";
+        public static string operatingSystem { get; set; }
+        public static int graphicsShaderLevel { get; set; }
+        public static int processorCount { get; set; }
+        public static int systemMemorySize { get; set; }
+        public static string deviceModel { get; set; }
+
+        internal static void Reset() { operatingSystem = "Linux"; graphicsShaderLevel = 50; processorCount = Environment.ProcessorCount; systemMemorySize = 8192; deviceModel = "PC"; }
+
+        static SystemInfo() { Reset(); }
     }
 
     public enum CursorLockMode { None, Locked, Confined }

@@ -93,8 +93,8 @@ namespace Quadanor.Core.WebServices
             request.ResponseCode = webRequest.responseCode;
             request.DownloadedBytes = webRequest.downloadedBytes;
 
-            // HTTP error codes count as failures too, so callers never get an error page as data.
-            if (webRequest.isNetworkError || webRequest.responseCode >= 400)
+            // HTTP errors count as failures too, so callers never get an error page as data.
+            if (webRequest.isNetworkError || webRequest.isHttpError)
             {
                 request.Status = AssetRequestStatus.Failed;
                 request.ErrorMessage = webRequest.error;

@@ -41,6 +41,7 @@ namespace Quadanor.Riddlord.EventSystems
             if (EventTriggerExtended.IsDragHappened)
             {
                 CancelInvoke("SingleTap");
+                m_doubleTapInitialized = false;
                 return;
             }
 

@@ -15,7 +15,7 @@ namespace Quadanor.Riddlord.Helpers
 
         public List<AreaSolution> Solutions;
 
-        public void Initialize()
+        private void Start()
         {
             Singleton<ActiveObjectResolver>.Instance.OnActiveObjectChanged.AddListener(OnActiveObjectChanged);
         }

@@ -134,6 +134,7 @@ namespace Quadanor.Riddlord.Interactions
                 // textureCoord holds a real UV only for a MeshCollider; for other colliders it is
                 // zero.
                 DrawBrush(hit.textureCoord);
+                FillPointsDistance(hit.point, delta);
             }
         }
 

@@ -220,7 +220,8 @@ namespace Quadanor.Riddlord.Interactions
             List<Transform> toRotate = new List<Transform>();
             Transform[,] shifted = (Transform[,])m_grid.Clone();
             // Flips the direction when RotationPoint faces backwards, so the grid shift matches
-            // the visible spin.
+            // the visible spin; the pivot is zeroed first so the last move's turn does not count.
+            RotationPoint.localRotation = Quaternion.Euler(Vector3.zero);
             direction = Mathf.Sign(direction * Vector3.Dot(RotationPoint.forward, Vector3.forward));
             int rows = m_grid.GetLength(0);
             if (direction < 0)
