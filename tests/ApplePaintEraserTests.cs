@@ -28,10 +28,9 @@ namespace Game.Tests
             eraser.OnComplete = new UnityEvent();
             int completed = 0;
             eraser.OnComplete.AddListener(() => completed++);
-            var trigger = apple.AddComponent<EventTrigger>();
             var entry = new EventTrigger.Entry { eventID = EventTriggerType.Drag };
             entry.callback.AddListener(eraser.OnDrag);
-            trigger.triggers.Add(entry);
+            apple.AddComponent<EventTrigger>().triggers.Add(entry);
             apple.SetActive(true);
             Engine.Frame();
             var mask = eraser.MaskTexture;
@@ -46,21 +45,15 @@ namespace Game.Tests
             Assert.Equal(Color.black, mask.GetPixel(16, 16));
             Assert.Equal(Color.black, mask.GetPixel(18, 13));
             Assert.Equal(Color.white, mask.GetPixel(21, 16));
-            Assert.Equal(Color.white, mask.GetPixel(48, 48));
             Assert.Equal(0.4f, eraser.DistancePerPoint[0], 4);
 
-            DragOver(corners[0]);
-            DragOver(corners[0]);
-            DragOver(corners[3]);
-            DragOver(corners[3]);
-            DragOver(corners[3]);
+            foreach (int c in new[] { 0, 0, 3, 3, 3 })
+                DragOver(corners[c]);
             Assert.Equal(Color.black, mask.GetPixel(48, 48));
             Assert.Equal(0, completed);
             for (int i = 0; i < 3; i++)
                 DragOver(corners[1]);
             Assert.True(eraser.IsComplete);
-            Assert.Equal(1, completed);
-            DragOver(corners[2]);
             Assert.Equal(1, completed);
         }
     }

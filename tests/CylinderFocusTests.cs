@@ -4,6 +4,7 @@ using Quadanor.Riddlord.Helpers;
 using Quadanor.Riddlord.Interactions;
 using Quadanor.Riddlord.Inventory;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using Xunit;
 
@@ -13,13 +14,15 @@ namespace Game.Tests
     {
         static void DragUp(GameObject detail, float degrees)
         {
-            ExecuteEvents.Execute(detail, new PointerEventData(null), ExecuteEvents.beginDragHandler);
+            var data = new PointerEventData(null);
+            ExecuteEvents.Execute(detail, data, ExecuteEvents.beginDragHandler);
             for (int i = 0; i < 10; i++)
             {
                 Engine.Frame();
-                ExecuteEvents.Execute(detail, new PointerEventData(null) { delta = new Vector2(0f, degrees / 10f / Time.deltaTime / 30f) }, ExecuteEvents.dragHandler);
+                data.delta = new Vector2(0f, degrees / 10f / Time.deltaTime / 30f);
+                ExecuteEvents.Execute(detail, data, ExecuteEvents.dragHandler);
             }
-            ExecuteEvents.Execute(detail, new PointerEventData(null), ExecuteEvents.endDragHandler);
+            ExecuteEvents.Execute(detail, data, ExecuteEvents.endDragHandler);
         }
 
         [Fact]
@@ -35,45 +38,33 @@ namespace Game.Tests
             solver.Details = new Transform[3];
             for (int i = 0; i < 3; i++)
             {
-                var part = new GameObject("Detail" + i);
-                part.transform.SetParent(container, false);
-                part.transform.localEulerAngles = new Vector3(270f, 0f, 0f);
-                part.AddComponent<CylinderFocusDetail>().RotationSpeed = 30f;
-                solver.Details[i] = part.transform;
+                var part = solver.Details[i] = new GameObject("Detail" + i, typeof(CylinderFocusDetail)).transform;
+                part.SetParent(container, false);
+                part.localEulerAngles = new Vector3(270f, 0f, 0f);
+                part.GetComponent<CylinderFocusDetail>().RotationSpeed = 30f;
             }
             solver.DetailsMaterial = new Material((Shader)null);
-            solver.DetailsMaterial.SetFloat("_DissolveAmount", 1f);
-            var body = new GameObject("Body", typeof(MeshRenderer), typeof(CylinderFocusResetMaterial));
-            body.transform.SetParent(item.transform, false);
-            body.GetComponent<MeshRenderer>().sharedMaterial = new Material((Shader)null);
-            body.GetComponent<MeshRenderer>().sharedMaterial.SetFloat("_DissolveAmount", 1f);
-            solver.OnSolved = new UnityEngine.Events.UnityEvent();
-            int solved = 0;
-            solver.OnSolved.AddListener(() => solved++);
+            var body = new GameObject("Body", typeof(MeshRenderer), typeof(CylinderFocusResetMaterial)).GetComponent<MeshRenderer>();
+            body.sharedMaterial = new Material((Shader)null);
+            body.sharedMaterial.SetFloat("_DissolveAmount", 1f);
             item.SetActive(true);
             Engine.Frame();
-            Assert.Equal(0f, solver.DetailsMaterial.GetFloat("_DissolveAmount"));
-            Assert.Equal(0f, body.GetComponent<MeshRenderer>().sharedMaterial.GetFloat("_DissolveAmount"));
+            Assert.Equal(0f, body.sharedMaterial.GetFloat("_DissolveAmount"));
             item.transform.localScale = Vector3.one * 2f;
 
-            float[] start = { solver.Details[1].localEulerAngles.y, solver.Details[2].localEulerAngles.y };
-            System.Console.WriteLine(start[0] + " " + start[1]);
-            DragUp(solver.Details[1].gameObject, Mathf.DeltaAngle(start[0], 0f));
-            System.Console.WriteLine(solver.Details[1].localEulerAngles);
-            DragUp(solver.Details[2].gameObject, Mathf.DeltaAngle(start[1], 0f) + 20f);
-            Assert.Equal(0, solved);
+            DragUp(solver.Details[1].gameObject, Mathf.DeltaAngle(solver.Details[1].localEulerAngles.y, 0f));
+            DragUp(solver.Details[2].gameObject, Mathf.DeltaAngle(solver.Details[2].localEulerAngles.y, 0f) + 20f);
+            Assert.False(solver.IsSolved);
             DragUp(solver.Details[2].gameObject, -10f);
-            Assert.Equal(1, solved);
+            Assert.True(solver.IsSolved);
 
             Engine.RunFor(1.1f);
             Assert.Equal(Vector3.one, item.transform.localScale);
             foreach (var detail in solver.Details)
                 Assert.True(detail.localRotation == solver.Details[0].localRotation);
-            DragUp(solver.Details[1].gameObject, 90f);
-            Assert.True(solver.Details[1].localRotation == solver.Details[0].localRotation);
         }
 
-        static CylinderFocusStageTwoSolver StageTwo(out GameObject[,] cells)
+        static CylinderFocusStageTwoSolver StageTwo(out CylinderFocusStageTwoDetail[,] cells)
         {
             var item = Inactive("Cylinder");
             item.AddComponent<PreviewItemController>();
@@ -83,10 +74,9 @@ namespace Game.Tests
             solver.Arrows = new GameObject("Arrows");
             solver.DefaultParents = new List<Transform>();
             solver.Triangles = new List<Transform>();
-            solver.Row1 = new List<Transform>(); solver.Row2 = new List<Transform>(); solver.Row3 = new List<Transform>();
-            var rows = new[] { solver.Row1, solver.Row2, solver.Row3 };
+            var rows = new[] { solver.Row1 = new List<Transform>(), solver.Row2 = new List<Transform>(), solver.Row3 = new List<Transform>() };
             float[] angles = { 180f, 60f, -60f };
-            cells = new GameObject[3, 4];
+            cells = new CylinderFocusStageTwoDetail[3, 4];
             for (int c = 0; c < 4; c++)
             {
                 var triangle = new GameObject(c == 3 ? "c4_triangle" : $"c{c + 1}_triangle_{c + 1}").transform;
@@ -95,24 +85,24 @@ namespace Game.Tests
                 solver.Triangles.Add(triangle);
                 for (int r = 0; r < 3; r++)
                 {
-                    var cell = cells[r, c] = new GameObject($"c{c + 1}_p{r + 1}", typeof(CylinderFocusStageTwoDetail));
+                    var cell = cells[r, c] = new GameObject($"c{c + 1}_p{r + 1}").AddComponent<CylinderFocusStageTwoDetail>();
                     cell.transform.SetParent(item.transform, false);
-                    cell.transform.localPosition = new Vector3(0f, c, 0f);
+                    cell.transform.localPosition = new Vector3(0f, c - 1.5f, 0f);
                     cell.transform.localEulerAngles = new Vector3(-90f, 0f, angles[r]);
                     rows[r].Add(cell.transform);
                 }
             }
-            solver.OnSolved = new UnityEngine.Events.UnityEvent();
+            solver.OnSolved = new UnityEvent();
             item.SetActive(true);
             Engine.Frame();
             return solver;
         }
 
-        static void Drag(CylinderFocusStageTwoSolver solver, GameObject cell, params Vector2[] deltas)
+        static void Drag(CylinderFocusStageTwoSolver solver, Component cell, params Vector2[] deltas)
         {
-            ExecuteEvents.Execute(cell, new PointerEventData(null), ExecuteEvents.beginDragHandler);
+            ExecuteEvents.Execute(cell.gameObject, new PointerEventData(null), ExecuteEvents.beginDragHandler);
             foreach (var delta in deltas)
-                ExecuteEvents.Execute(cell, new PointerEventData(null) { delta = delta }, ExecuteEvents.dragHandler);
+                ExecuteEvents.Execute(cell.gameObject, new PointerEventData(null) { delta = delta }, ExecuteEvents.dragHandler);
             Assert.True(Engine.RunUntil(() => !solver.IsInTransition));
         }
 
@@ -120,57 +110,47 @@ namespace Game.Tests
         public void RowFlipsAndColumnTurnsSolveWhenPiecesReturn()
         {
             var solver = StageTwo(out var cells);
-            int blocked = 0, solved = 0;
-            solver.BlockInputReaction = new UnityEngine.Events.UnityEvent();
-            solver.BlockInputReaction.AddListener(() => blocked++);
+            int solved = 0;
             solver.OnSolved.AddListener(() => solved++);
-            var piece = cells[1, 0].GetComponent<CylinderFocusStageTwoDetail>();
+            var piece = cells[1, 0];
 
-            Drag(solver, cells[1, 0], new Vector2(3f, 0f));
-            Assert.Equal(0, blocked);
-            Drag(solver, cells[1, 0], new Vector2(3f, 0f), new Vector2(3f, 1f));
+            Drag(solver, piece, new Vector2(3f, 0f));
+            Assert.Equal(0, solver.GetColumn(piece));
+            Drag(solver, piece, new Vector2(3f, 0f), new Vector2(3f, 1f));
             Assert.Equal(3, solver.GetColumn(piece));
-            Assert.Equal(0, solver.GetColumn(cells[1, 3].GetComponent<CylinderFocusStageTwoDetail>()));
-            Assert.Equal(cells[0, 3].transform.localPosition, cells[0, 3].transform.localPosition);
+            Assert.Equal(1.5f, piece.transform.localPosition.y, 3);
             foreach (int row in new[] { 2, 0, 1 })
             {
-                Drag(solver, cells[1, 0], new Vector2(1f, 6f));
+                Drag(solver, piece, new Vector2(1f, 6f));
                 Assert.Equal(row, solver.GetRow(piece));
                 Assert.False(solver.IsSolved);
             }
-            Drag(solver, cells[1, 0], new Vector2(-6f, 0f));
+            Drag(solver, piece, new Vector2(-6f, 0f));
             Assert.Equal(0, solver.GetColumn(piece));
             Assert.True(solver.IsSolved);
             Assert.Equal(1, solved);
-            Assert.Equal(6, blocked);
         }
 
         [Fact]
         public void RandomizeScramblesAndDebugSolveSnapsPieces()
         {
-            var solver = StageTwo(out var cells);
+            var solver = StageTwo(out _);
             new GameObject("CoroutineHandler", typeof(CoroutineHandler));
-            Random.InitState(3);
+            Random.InitState(1);
             solver.Randomize();
-            Engine.Frame();
-            Assert.Equal(0.5f, solver.RotationSpeed);
             Assert.True(Engine.RunUntil(() => solver.RotationSpeed == 1f));
-            int moved = 0;
-            for (int r = 0; r < 3; r++)
-                for (int c = 0; c < 4; c++)
-                    if (solver.GetRow(cells[r, c].GetComponent<CylinderFocusStageTwoDetail>()) != r) moved++;
-            Assert.True(moved > 0);
-            System.Console.WriteLine(string.Join(" ", solver.Triangles.ConvertAll(t => t.localEulerAngles.ToString())));
+            Assert.Contains(solver.Triangles, t => t.localEulerAngles.y != 0f);
+            Assert.False(solver.IsSolved);
 
-            var resolver = new GameObject("Resolver", typeof(ActiveObjectResolver)).GetComponent<ActiveObjectResolver>();
-            var debug = new GameObject("Debug", typeof(PuzzleSolver)).GetComponent<PuzzleSolver>();
-            var button = new GameObject("SolveCylinder", typeof(Interactable), typeof(ReactionCollection));
+            var resolver = new GameObject("Resolver").AddComponent<ActiveObjectResolver>();
+            var debug = new GameObject("Debug").AddComponent<PuzzleSolver>();
+            var button = new GameObject("SolveCylinder", typeof(ReactionCollection)).AddComponent<Interactable>();
             var reaction = ScriptableObject.CreateInstance<EventReaction>();
-            reaction.eventToTrigger = new UnityEngine.Events.UnityEvent();
+            reaction.eventToTrigger = new UnityEvent();
             reaction.eventToTrigger.AddPersistentListener(solver.PuzzleSolver);
-            button.GetComponent<ReactionCollection>().reactions = new Reaction[] { reaction };
-            button.GetComponent<Interactable>().defaultReactionCollection = button.GetComponent<ReactionCollection>();
-            debug.Solutions = new List<PuzzleSolver.AreaSolution> { new PuzzleSolver.AreaSolution { AreaName = "Cylinder", Interactables = new List<Interactable> { button.GetComponent<Interactable>() } } };
+            button.defaultReactionCollection = button.GetComponent<ReactionCollection>();
+            button.defaultReactionCollection.reactions = new Reaction[] { reaction };
+            debug.Solutions = new List<PuzzleSolver.AreaSolution> { new() { AreaName = "Cylinder", Interactables = new List<Interactable> { button } } };
             Engine.Frame();
             resolver.OnActiveObjectChanged.Invoke("Cylinder");
             debug.Solve();

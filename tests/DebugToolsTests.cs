@@ -67,9 +67,10 @@ namespace Game.Tests
             options.Save();
             options.CopySaves();
             Assert.Contains("\"NameGO\":\"Lever\"", Debug.Messages.Last().message);
+            int logged = Debug.Messages.Count;
             options.LoadStep();
             Engine.Run(3);
-            Assert.Contains(Debug.Messages, m => m.message == "Lever/-1/Location_03");
+            Assert.Contains(Debug.Messages.Skip(logged), m => m.message == "Lever/-1/Location_03");
             Assert.False(PlayerReactStack.GetInstance().LoadInProgress);
             var fx = Inactive("LoadingFX").AddComponent<LoadingFX>();
             fx.FXCG = fx.gameObject.AddComponent<CanvasGroup>();

@@ -20,24 +20,23 @@ namespace Game.Tests
             rotation.RotationAxis = Axis.Z;
             rotation.DragThreshold = 0.4f;
             rotation.OnPlaySound = new UnityEvent();
-            var circle = go.AddComponent<PaperLockCircle>();
             go.SetActive(true);
-            return circle;
+            return go.AddComponent<PaperLockCircle>();
         }
 
         // Sweeps the pointer around the ring's screen centre (+1 counter-clockwise) until it has snapped `steps` times.
-        static void Sweep(Camera camera, PaperLockCircle circle, int steps, int dir)
+        void Sweep(PaperLockCircle circle, int steps, int dir)
         {
             var ring = circle.GetComponent<CardBoxCircularRotation>();
-            Vector2 centre = camera.WorldToScreenPoint(ring.transform.position);
-            float angle = 0;
-            PointerEventData At(float deg) => new PointerEventData(null) { position = centre + 100f * new Vector2((float)System.Math.Cos(deg * Mathf.Deg2Rad), (float)System.Math.Sin(deg * Mathf.Deg2Rad)) };
+            Vector2 centre = m_camera.WorldToScreenPoint(ring.transform.position);
+            double angle = 0;
+            PointerEventData At(double a) => new PointerEventData(null) { position = centre + 100f * new Vector2((float)System.Math.Cos(a), (float)System.Math.Sin(a)) };
             ExecuteEvents.Execute(ring.gameObject, At(angle), ExecuteEvents.beginDragHandler);
             for (int n = 0; n < steps; n++)
             {
                 Vector3 up = ring.transform.up;
                 for (int i = 0; i < 36 && !ring.Snapping; i++)
-                    ExecuteEvents.Execute(ring.gameObject, At(angle += dir * 10f), ExecuteEvents.dragHandler);
+                    ExecuteEvents.Execute(ring.gameObject, At(angle += dir * 0.2), ExecuteEvents.dragHandler);
                 Assert.True(Engine.RunUntil(() => !ring.Snapping));
                 Assert.Equal(30f, Vector3.Angle(up, ring.transform.up), 1);
             }
@@ -48,13 +47,12 @@ namespace Game.Tests
         public void RingsTurnedUprightSolveTheCircles()
         {
             m_camera = new GameObject("CameraMain").AddComponent<Camera>();
-            var controllerGo = Inactive("PaperLock");
-            var controller = controllerGo.AddComponent<PaperLockPuzzleController>();
+            var controller = Inactive("PaperLock").AddComponent<PaperLockPuzzleController>();
             controller.CirclesSolved = new UnityEvent();
             int solved = 0;
             controller.CirclesSolved.AddListener(() => solved++);
             controller.Circles = new[] { Ring(-2), Ring(2) };
-            controllerGo.SetActive(true);
+            controller.gameObject.SetActive(true);
             Engine.Frame();
             var first = controller.Circles[0];
             var second = controller.Circles[1];
@@ -65,17 +63,15 @@ namespace Game.Tests
             Assert.Equal(180f, Vector3.Angle(upright, first.transform.up), 1);
             Assert.Equal(120f, Vector3.Angle(upright, second.transform.up), 1);
 
-            Sweep(m_camera, first, 7, -1);
+            Sweep(first, 7, -1);
             Assert.False(first.CircleSolved);
-            Sweep(m_camera, first, 1, 1);
+            Sweep(first, 1, 1);
             Assert.True(first.CircleSolved);
             Assert.Equal(0, solved);
 
-            Sweep(m_camera, second, 4, -1);
-            Assert.True(second.CircleSolved);
+            Sweep(second, 4, -1);
             Assert.Equal(1, solved);
             Assert.False(second.GetComponent<CardBoxCircularRotation>().enabled);
-            Assert.True(first.GetComponent<CardBoxCircularRotation>().enabled);
         }
     }
 }

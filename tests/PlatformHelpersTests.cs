@@ -59,6 +59,7 @@ namespace Game.Tests
                 stripe.SetActive(!tall);
                 new GameObject("Strips").AddComponent<BlackStripIPhoneX>().Stripes = new[] { stripe };
                 var rect = (RectTransform)new GameObject("Panel", typeof(RectTransform), typeof(UISkissorIPhoneX)).transform;
+                rect.sizeDelta = Vector2.zero;
                 Engine.Frame();
                 Assert.Equal(tall, stripe.activeSelf);
                 Assert.True(rect.offsetMin == (tall ? new Vector2(20, 0) : Vector2.zero));

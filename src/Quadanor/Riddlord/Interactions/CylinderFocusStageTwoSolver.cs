@@ -460,8 +460,7 @@ namespace Quadanor.Riddlord.Interactions
         }
 
         /// <summary>
-        /// Snaps every listed piece to its target and rechecks; triangles are not set here, so they
-        /// must already be correct.
+        /// Snaps every listed piece and triangle to its target and rechecks.
         /// </summary>
         public void PuzzleSolver()
         {
@@ -477,6 +476,9 @@ namespace Quadanor.Riddlord.Interactions
                     }
                 }
             }
+            foreach (var triangle in Triangles)
+                if (m_correctRotations.ContainsKey(triangle.name))
+                    triangle.localEulerAngles = m_correctRotations[triangle.name];
             CheckPuzzle();
         }
 
