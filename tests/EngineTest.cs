@@ -1,6 +1,9 @@
 using System;
 using System.IO;
+using Quadanor.Core.ConditionReaction;
+using Quadanor.Riddlord.Managers;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -38,6 +41,31 @@ namespace Game.Tests
             if (parent != null)
                 go.transform.SetParent(parent, false);
             return go;
+        }
+
+        /// <summary>
+        /// A reaction collection as a scene holds it; one frame runs its Start, which initialises the reactions.
+        /// </summary>
+        protected static ReactionCollection Collection(params Reaction[] reactions)
+        {
+            var go = Inactive("Reactions");
+            var collection = go.AddComponent<ReactionCollection>();
+            collection.reactions = reactions;
+            go.SetActive(true);
+            Engine.Frame();
+            return collection;
+        }
+
+        protected static PopUpManager BuildPopUpManager()
+        {
+            var go = Inactive("PopUpManager");
+            var manager = go.AddComponent<PopUpManager>();
+            manager.Panel = Inactive("Panel", go.transform);
+            manager.Title = manager.Panel.AddComponent<Text>();
+            manager.Description = new GameObject("Description").AddComponent<Text>();
+            manager.Icon = new GameObject("Icon").AddComponent<Image>();
+            go.SetActive(true);
+            return manager;
         }
     }
 }

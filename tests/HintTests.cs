@@ -144,17 +144,5 @@ namespace Game.Tests
             go.SetActive(true);
             return ui.PinHintMarker;
         }
-
-        static PopUpManager BuildPopUpManager()
-        {
-            var go = Inactive("PopUpManager");
-            var manager = go.AddComponent<PopUpManager>();
-            manager.Panel = Inactive("Panel", go.transform);
-            manager.Title = manager.Panel.AddComponent<Text>();
-            manager.Description = new GameObject("Description").AddComponent<Text>();
-            manager.Icon = new GameObject("Icon").AddComponent<Image>();
-            go.SetActive(true);
-            return manager;
-        }
     }
 }

@@ -95,15 +95,5 @@ namespace Game.Tests
             set(reaction);
             return reaction;
         }
-
-        private static ReactionCollection Collection(params Reaction[] reactions)
-        {
-            var go = Inactive("Reactions");
-            var collection = go.AddComponent<ReactionCollection>();
-            collection.reactions = reactions;
-            go.SetActive(true);
-            Engine.Frame();
-            return collection;
-        }
     }
 }

@@ -69,17 +69,5 @@ namespace Game.Tests
             Assert.False(popUp.Panel.activeSelf);
             Assert.Equal("", popUp.Title.text);
         }
-
-        static PopUpManager BuildPopUpManager()
-        {
-            var go = Inactive("PopUpManager");
-            var manager = go.AddComponent<PopUpManager>();
-            manager.Panel = Inactive("Panel", go.transform);
-            manager.Title = manager.Panel.AddComponent<Text>();
-            manager.Description = new GameObject("Description").AddComponent<Text>();
-            manager.Icon = new GameObject("Icon").AddComponent<Image>();
-            go.SetActive(true);
-            return manager;
-        }
     }
 }

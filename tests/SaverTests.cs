@@ -182,8 +182,8 @@ namespace Game.Tests
                 setOpen.condition = open;
                 setOpen.satisfied = true;
                 var required = Cond(1, false);
-                lever = Interactable("Lever", Collection(setOpen, openDoor), required);
-                cube = Interactable("CubeSolvedInteraction", Collection(ScriptableObject.CreateInstance<SaveReaction>()));
+                lever = Interactable("Lever", ActiveCollection(setOpen, openDoor), required);
+                cube = Interactable("CubeSolvedInteraction", ActiveCollection(ScriptableObject.CreateInstance<SaveReaction>()));
                 Inactive("Cube").AddComponent<CubeLoading>().CubeSolvedInSave = cubeSolved;
                 firstSave = Inactive("FirstSave").AddComponent<FirstSaveScene>();
                 firstSave.EventSave = new UnityEvent();
@@ -212,7 +212,7 @@ namespace Game.Tests
             return interactable;
         }
 
-        private static ReactionCollection Collection(params Reaction[] reactions)
+        private static ReactionCollection ActiveCollection(params Reaction[] reactions)
         {
             var rc = new GameObject("Reactions").AddComponent<ReactionCollection>();
             rc.reactions = reactions;
