@@ -1,3 +1,5 @@
+using System.Reflection;
+using Quadanor.Core.Settings;
 using Quadanor.Riddlord.CutScene;
 using Quadanor.Riddlord.Managers;
 using UnityEngine;
@@ -14,6 +16,7 @@ namespace Game.Tests
         [Fact]
         public void SkipGoesToTheNextLocationExceptOnTheFirstLaunch()
         {
+            NewRun();
             var manager = Manager();
             var cut = Load<CutSceneBase>(manager, Scenes.CutScene_1_2, c => { });
             Assert.Equal(Scenes.Location_02 | Scenes.UI, cut.LoadOnComplete);
@@ -24,7 +27,7 @@ namespace Game.Tests
             Assert.False(manager.IsInTransition);
             Assert.Equal("CutScene_1_2", SceneManager.GetActiveScene().name);
 
-            Engine.Reset();
+            NewRun();
             manager = Manager();
             cut = Load<CutSceneBase>(manager, Scenes.CutScene_1_2, c => { });
             ExecuteEvents.Execute(cut.gameObject, new PointerEventData(null), ExecuteEvents.pointerDownHandler);
@@ -98,6 +101,15 @@ namespace Game.Tests
             manager.Transition(scene);
             Engine.RunUntil(() => !manager.IsInTransition, 10);
             return cut;
+        }
+
+        /// <summary>
+        /// A new run of the game: the engine starts over and the settings are read again, from the same data.
+        /// </summary>
+        private static void NewRun()
+        {
+            Engine.Reset();
+            typeof(ApplicationSettings).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         }
     }
 }

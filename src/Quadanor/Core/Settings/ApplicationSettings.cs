@@ -16,12 +16,6 @@ namespace Quadanor.Core.Settings
         /// </summary>
         public bool IsFirstLaunch { get; private set; }
 
-        static ApplicationSettings()
-        {
-            // A reset of the engine starts a new run of the game, which decides its first launch again.
-            Engine.ResetHooks += () => instance = null;
-        }
-
         private ApplicationSettings()
         {
             // The flag is written when the settings are first read, so only the next run sees it.
