@@ -1,5 +1,5 @@
 // Stand-in for the engine's event handler interfaces and ExecuteEvents, written for this project. A host or test
-// delivers an event with ExecuteEvents.Execute (or ExecuteHierarchy) and one of the static functors.
+// delivers an event with ExecuteEvents.Execute and one of the static functors.
 using System;
 using System.Linq;
 
@@ -27,8 +27,6 @@ namespace UnityEngine.EventSystems
 
         public static EventFunction<IPointerDownHandler> pointerDownHandler { get; } = (h, d) => h.OnPointerDown((PointerEventData)d);
 
-        public static EventFunction<IPointerUpHandler> pointerUpHandler { get; } = (h, d) => h.OnPointerUp((PointerEventData)d);
-
         public static EventFunction<IBeginDragHandler> beginDragHandler { get; } = (h, d) => h.OnBeginDrag((PointerEventData)d);
 
         public static EventFunction<IDragHandler> dragHandler { get; } = (h, d) => h.OnDrag((PointerEventData)d);
@@ -49,12 +47,5 @@ namespace UnityEngine.EventSystems
             return handlers.Length > 0;
         }
 
-        /// <summary>Executes on root, else on the nearest parent with a handler; returns the object that handled it.</summary>
-        public static GameObject ExecuteHierarchy<T>(GameObject root, BaseEventData eventData, EventFunction<T> callbackFunction) where T : IEventSystemHandler
-        {
-            for (Transform t = root == null ? null : root.transform; t != null; t = t.parent)
-                if (Execute(t.gameObject, eventData, callbackFunction)) return t.gameObject;
-            return null;
-        }
     }
 }

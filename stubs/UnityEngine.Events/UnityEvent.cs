@@ -15,7 +15,6 @@ namespace UnityEngine.Events
 
         public int GetPersistentEventCount() { return m_persistent; }
 
-        public string GetPersistentMethodName(int index) { return ""; }
     }
 
     [Serializable]

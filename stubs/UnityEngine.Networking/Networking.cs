@@ -64,9 +64,7 @@ namespace UnityEngine.Networking
             }
         }
 
-        public UnityWebRequestAsyncOperation Send() { return SendWebRequest(); }
-
-        public UnityWebRequestAsyncOperation SendWebRequest()
+        public UnityWebRequestAsyncOperation Send()
         {
             if (m_op != null) return m_op;
             m_op = new UnityWebRequestAsyncOperation();

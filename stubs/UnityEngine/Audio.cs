@@ -32,7 +32,6 @@ namespace UnityEngine
         public float volume { get; set; } = 1f;
         public float pitch { get; set; } = 1f;
         public bool loop { get; set; }
-        public bool playOnAwake { get; set; } = true;
 
         public bool isPlaying => m_clock.IsPlaying;
 
@@ -47,7 +46,6 @@ namespace UnityEngine
 
         public void Pause() { m_clock.Pause(); }
 
-        public void UnPause() { m_clock.Resume(); }
     }
 
     /// <summary>
@@ -77,9 +75,6 @@ namespace UnityEngine
         }
 
         public bool IsPlaying { get { Settle(); return m_playing && !m_paused && Now >= m_origin; } }
-
-        /// <summary>Playing or paused (started and not yet stopped or run out).</summary>
-        public bool IsActive { get { Settle(); return m_playing; } }
 
         public double Position
         {

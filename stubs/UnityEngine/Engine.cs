@@ -212,7 +212,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            var c = new Coroutine { m_owner = owner, m_root = routine, m_methodName = methodName };
+            var c = new Coroutine { m_owner = owner, m_methodName = methodName };
             c.m_stack.Push(routine);
             s_coroutines.Add(c);
             Step(c);
@@ -290,25 +290,22 @@ namespace UnityEngine
 
         // ---- Invoke ----
 
-        class Invocation { public MonoBehaviour Owner; public string Name; public float Time; public float Repeat; }
+        class Invocation { public MonoBehaviour Owner; public string Name; public float Time; }
 
-        internal static void Invoke(MonoBehaviour owner, string name, float time, float repeat)
+        internal static void Invoke(MonoBehaviour owner, string name, float time)
         {
-            s_invokes.Add(new Invocation { Owner = owner, Name = name, Time = UnityEngine.Time.time + time, Repeat = repeat });
+            s_invokes.Add(new Invocation { Owner = owner, Name = name, Time = UnityEngine.Time.time + time });
         }
 
         internal static void CancelInvoke(MonoBehaviour owner, string name) { s_invokes.RemoveAll(i => i.Owner == (object)owner && (name == null || i.Name == name)); }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string name) { return s_invokes.Any(i => i.Owner == (object)owner && i.Name == name); }
 
         static void RunInvokes()
         {
             foreach (Invocation i in s_invokes.ToArray())
             {
                 if (!s_invokes.Contains(i) || UnityEngine.Time.time < i.Time - 1e-5f) continue;
-                if (i.Owner.m_destroyed) { s_invokes.Remove(i); continue; }
-                if (i.Repeat > 0f) i.Time += i.Repeat; else s_invokes.Remove(i);
-                if (i.Owner.gameObject.activeInHierarchy) SendMessage(i.Owner, i.Name);
+                s_invokes.Remove(i);
+                if (!i.Owner.m_destroyed && i.Owner.gameObject.activeInHierarchy) SendMessage(i.Owner, i.Name);
             }
         }
 
@@ -370,72 +367,18 @@ namespace UnityEngine
             c.m_destroyed = true;
             s_objects.Remove(c);
         }
-
-        // ---- Instantiate: a member-wise copy of the object (and, for a GameObject, its hierarchy) ----
-
-        internal static Object Clone(Object original, Transform parent)
-        {
-            if (original is ScriptableObject so)
-            {
-                var copy = (ScriptableObject)so.GetType().GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(so, null);
-                copy.m_destroyed = false;
-                Register(copy);
-                copy.name = so.name + "(Clone)";
-                return copy;
-            }
-            GameObject go = original as GameObject ?? ((Component)original).gameObject;
-            GameObject clone = CloneGameObject(go, parent);
-            clone.name = go.name + "(Clone)";
-            if (clone.activeInHierarchy) ActivateHierarchy(clone.transform);
-            if (original is Component oc) return clone.GetComponent(oc.GetType());
-            return clone;
-        }
-
-        static GameObject CloneGameObject(GameObject go, Transform parent)
-        {
-            var clone = new GameObject(go.name);
-            clone.SetActiveSilently(go.activeSelf);
-            clone.tag = go.tag;
-            clone.layer = go.layer;
-            if (go.transform is RectTransform) clone.AddComponent<RectTransform>();
-            clone.transform.localPosition = go.transform.localPosition;
-            clone.transform.localRotation = go.transform.localRotation;
-            clone.transform.localScale = go.transform.localScale;
-            if (parent != null) clone.transform.SetParent(parent, false);
-            foreach (Component c in go.m_components.Skip(1))
-            {
-                var copy = (Component)c.GetType().GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(c, null);
-                copy.m_gameObject = clone;
-                if (copy is MonoBehaviour mb) { mb.m_awoken = mb.m_started = mb.m_startQueued = false; }
-                clone.m_components.Add(copy);
-                Register(copy);
-            }
-            foreach (Transform child in go.transform.m_children.ToArray())
-            {
-                GameObject cc = CloneGameObject(child.gameObject, null);
-                cc.transform.m_parent = clone.transform;
-                clone.transform.m_children.Add(cc.transform);
-            }
-            return clone;
-        }
     }
 
     public static class Time
     {
         public static float deltaTime { get; internal set; }
         public static float unscaledDeltaTime { get; private set; }
-        public static float smoothDeltaTime => deltaTime;
         public static float time { get; private set; }
         public static float unscaledTime { get; private set; }
         public static float realtimeSinceStartup => unscaledTime;
-        public static float timeSinceLevelLoad => time - s_levelLoadTime;
         public static int frameCount { get; private set; }
         public static float timeScale { get; set; } = 1f;
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float fixedTime => time;
-        static float s_levelLoadTime;
-
-        internal static void MarkLevelLoad() { s_levelLoadTime = time; }
 
         internal static void BeginFrame(float dt)
         {
@@ -448,7 +391,7 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            deltaTime = unscaledDeltaTime = time = unscaledTime = s_levelLoadTime = 0f;
+            deltaTime = unscaledDeltaTime = time = unscaledTime = 0f;
             frameCount = 0;
             timeScale = 1f;
             fixedDeltaTime = 0.02f;
@@ -460,7 +403,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour m_owner;
-        internal IEnumerator m_root;
         internal string m_methodName;
         internal readonly Stack<IEnumerator> m_stack = new Stack<IEnumerator>();
         internal object m_wait;
@@ -476,8 +418,6 @@ namespace UnityEngine
     }
 
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
 
     public abstract class CustomYieldInstruction : IEnumerator
     {
@@ -495,38 +435,20 @@ namespace UnityEngine
         public override bool keepWaiting => Time.realtimeSinceStartup < m_until - 1e-5f;
     }
 
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> m_predicate;
-        public WaitUntil(Func<bool> predicate) { m_predicate = predicate; }
-        public override bool keepWaiting => !m_predicate();
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> m_predicate;
-        public WaitWhile(Func<bool> predicate) { m_predicate = predicate; }
-        public override bool keepWaiting => m_predicate();
-    }
-
     public class AsyncOperation : YieldInstruction
     {
         bool m_done;
         public bool isDone { get => m_done; internal set { m_done = value; if (value) { progress = 1f; completed?.Invoke(this); } } }
         public float progress { get; internal set; }
-        public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
         public event Action<AsyncOperation> completed;
     }
 
-    public enum LogType { Error, Assert, Warning, Log, Exception }
+    public enum LogType { Error, Warning, Log, Exception }
 
     public static class Debug
     {
         /// <summary>Every message logged, for a host or test to read (a stand-in addition).</summary>
         public static readonly List<(LogType type, string message)> Messages = new List<(LogType, string)>();
-
-        public static bool isDebugBuild => true;
 
         static void Write(LogType type, object message)
         {
@@ -537,15 +459,12 @@ namespace UnityEngine
 
         public static void Log(object message) { Write(LogType.Log, message); }
         public static void Log(object message, Object context) { Write(LogType.Log, message); }
-        public static void LogFormat(string format, params object[] args) { Write(LogType.Log, string.Format(format, args)); }
         public static void LogWarning(object message) { Write(LogType.Warning, message); }
         public static void LogWarning(object message, Object context) { Write(LogType.Warning, message); }
         public static void LogError(object message) { Write(LogType.Error, message); }
         public static void LogError(object message, Object context) { Write(LogType.Error, message); }
-        public static void LogErrorFormat(string format, params object[] args) { Write(LogType.Error, string.Format(format, args)); }
         public static void LogException(Exception exception) { Write(LogType.Exception, exception); }
         public static void DrawLine(Vector3 start, Vector3 end, Color color = default, float duration = 0f) { }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color = default, float duration = 0f) { }
-        public static void Assert(bool condition, object message = null) { if (!condition) Write(LogType.Assert, message ?? "Assertion failed"); }
     }
 }

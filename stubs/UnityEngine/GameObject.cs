@@ -48,6 +48,7 @@ namespace UnityEngine
 
         internal void SetActiveSilently(bool value) { m_activeSelf = value; }
 
+
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
         public Component AddComponent(Type type)
@@ -82,8 +83,6 @@ namespace UnityEngine
 
         public T[] GetComponents<T>() { return m_components.Where(c => !c.m_destroyed).OfType<T>().ToArray(); }
 
-        public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null; }
-
         public T GetComponentInChildren<T>(bool includeInactive = false) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
 
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
@@ -108,13 +107,6 @@ namespace UnityEngine
                 if (c != null && !(c is Object o && !o)) return c;
             }
             return default;
-        }
-
-        public T[] GetComponentsInParent<T>(bool includeInactive = false)
-        {
-            var result = new List<T>();
-            for (Transform t = transform; t != null; t = t.parent) result.AddRange(t.gameObject.GetComponents<T>());
-            return result.ToArray();
         }
 
         public void SetActive(bool value)
@@ -145,7 +137,6 @@ namespace UnityEngine
 
         internal string Path() { return transform.parent == null ? name : transform.parent.gameObject.Path() + "/" + name; }
 
-        public static GameObject FindWithTag(string tag) { return Engine.LiveObjects(typeof(GameObject)).Cast<GameObject>().FirstOrDefault(g => g.activeInHierarchy && g.tag == tag); }
     }
 
     public class Component : Object
@@ -168,15 +159,11 @@ namespace UnityEngine
 
         public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
 
-        public bool TryGetComponent<T>(out T component) { return gameObject.TryGetComponent(out component); }
-
         public T GetComponentInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentInChildren<T>(includeInactive); }
 
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
 
         public T GetComponentInParent<T>() { return gameObject.GetComponentInParent<T>(); }
-
-        public T[] GetComponentsInParent<T>(bool includeInactive = false) { return gameObject.GetComponentsInParent<T>(includeInactive); }
 
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { gameObject.SendMessage(methodName, value, options); }
     }
@@ -217,22 +204,12 @@ namespace UnityEngine
 
         public void StopCoroutine(Coroutine routine) { Engine.StopCoroutines(this, c => c == routine); }
 
-        public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutines(this, c => c.m_root == routine); }
-
         public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, c => c.m_methodName == methodName); }
 
         public void StopAllCoroutines() { Engine.StopCoroutines(this, c => true); }
 
-        public void Invoke(string methodName, float time) { Engine.Invoke(this, methodName, time, -1f); }
-
-        public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.Invoke(this, methodName, time, repeatRate); }
+        public void Invoke(string methodName, float time) { Engine.Invoke(this, methodName, time); }
 
         public void CancelInvoke(string methodName) { Engine.CancelInvoke(this, methodName); }
-
-        public void CancelInvoke() { Engine.CancelInvoke(this, null); }
-
-        public bool IsInvoking(string methodName) { return Engine.IsInvoking(this, methodName); }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 }

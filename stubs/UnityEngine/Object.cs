@@ -39,8 +39,6 @@ namespace UnityEngine
 
         public static void Destroy(Object obj, float t = 0f) { Engine.QueueDestroy(obj, t); }
 
-        public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
-
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject ?? (target as Component)?.gameObject;
@@ -54,14 +52,10 @@ namespace UnityEngine
         public static T[] FindObjectsOfType<T>() where T : Object { return Engine.LiveObjects(typeof(T)).Cast<T>().ToArray(); }
 
         public static Object[] FindObjectsOfType(Type type) { return Engine.LiveObjects(type).ToArray(); }
-
-        public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Clone(original, null); }
-
-        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Engine.Clone(original, parent); }
     }
 
     [Flags]
-    public enum HideFlags { None = 0, HideInHierarchy = 1, DontSave = 52 }
+    public enum HideFlags { None = 0, HideInHierarchy = 1 }
 
     public class ScriptableObject : Object
     {
@@ -92,24 +86,13 @@ namespace UnityEngine
 
     public class SerializeField : Attribute { }
     public class HideInInspector : Attribute { }
-    public class SpaceAttribute : Attribute { public SpaceAttribute() { } public SpaceAttribute(float height) { } }
-    public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
     public class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
-    public class TextAreaAttribute : Attribute { public TextAreaAttribute() { } public TextAreaAttribute(int minLines, int maxLines) { } }
-    public class MultilineAttribute : Attribute { public MultilineAttribute() { } public MultilineAttribute(int lines) { } }
     public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-    public class MinAttribute : Attribute { public MinAttribute(float min) { } }
-    public class ContextMenu : Attribute { public ContextMenu(string itemName) { } }
-    public class DisallowMultipleComponent : Attribute { }
     public class ExecuteInEditMode : Attribute { }
-    public class ExecuteAlways : Attribute { }
-    public class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
 
     public class CreateAssetMenuAttribute : Attribute
     {
-        public string fileName { get; set; }
         public string menuName { get; set; }
-        public int order { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
@@ -119,11 +102,10 @@ namespace UnityEngine
         public RequireComponent(Type type) { Types = new[] { type }; }
         public RequireComponent(Type type, Type type2) { Types = new[] { type, type2 }; }
     }
-
-    public class RuntimeInitializeOnLoadMethodAttribute : Attribute { }
 }
 
 namespace UnityEngine.Serialization
 {
-    public class FormerlySerializedAsAttribute : System.Attribute { public FormerlySerializedAsAttribute(string oldName) { } }
+    /// <summary>Only imported by the game; nothing in it is called.</summary>
+    internal static class SerializationNamespace { }
 }

@@ -9,9 +9,9 @@ using Newtonsoft.Json.Linq;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17 }
+    public enum RuntimePlatform { Android = 11, LinuxPlayer = 13 }
 
-    public enum SystemLanguage { Chinese = 6, English = 10, French = 14, German = 15, Italian = 21, Japanese = 22, Korean = 23, Portuguese = 28, Russian = 30, Spanish = 34, Ukrainian = 37, Unknown = 42 }
+    public enum SystemLanguage { English = 10 }
 
     public static class Application
     {
@@ -24,13 +24,10 @@ namespace UnityEngine
         }
 
         public static string dataPath { get; set; } = AppContext.BaseDirectory.TrimEnd('/', '\\');
-        public static string streamingAssetsPath => dataPath + "/StreamingAssets";
         public static string version { get; set; } = "1.0";
         public static bool isPlaying => true;
-        public static bool isEditor => false;
         public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
-        public static int targetFrameRate { get; set; } = -1;
 
         /// <summary>Stand-in record: set by Quit, since there is no process to end.</summary>
         public static bool QuitRequested { get; private set; }
@@ -61,7 +58,7 @@ namespace UnityEngine
                     s_values = new Dictionary<string, object>();
                     if (File.Exists(FilePath))
                         foreach (var p in JObject.Parse(File.ReadAllText(FilePath)).Properties())
-                            s_values[p.Name] = p.Value.Type == JTokenType.Integer ? (object)p.Value.Value<int>() : p.Value.Type == JTokenType.Float ? (object)p.Value.Value<float>() : p.Value.Value<string>();
+                            s_values[p.Name] = p.Value.Type == JTokenType.Integer ? (object)p.Value.Value<int>() : p.Value.Value<float>();
                 }
                 return s_values;
             }
@@ -79,13 +76,8 @@ namespace UnityEngine
 
         public static void SetInt(string key, int value) { Set(key, value); }
         public static void SetFloat(string key, float value) { Set(key, value); }
-        public static void SetString(string key, string value) { Set(key, value); }
         public static int GetInt(string key, int defaultValue = 0) { return Values.TryGetValue(key, out object v) && v is int i ? i : defaultValue; }
         public static float GetFloat(string key, float defaultValue = 0f) { return Values.TryGetValue(key, out object v) && (v is float || v is int) ? Convert.ToSingle(v) : defaultValue; }
-        public static string GetString(string key, string defaultValue = "") { return Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
-        public static bool HasKey(string key) { return Values.ContainsKey(key); }
-        public static void DeleteKey(string key) { Values.Remove(key); Save(); }
-        public static void DeleteAll() { Values.Clear(); Save(); }
     }
 
     /// <summary>Objects a host or test registered under a path, else Resources/&lt;path&gt;.json beside the program.</summary>
@@ -99,8 +91,6 @@ namespace UnityEngine
         internal static void Reset() { s_registered.Clear(); }
 
         public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
-
-        public static Object Load(string path) { return Load(path, typeof(Object)); }
 
         public static Object Load(string path, Type type)
         {
@@ -120,8 +110,6 @@ namespace UnityEngine
             }
             return null;
         }
-
-        public static void UnloadUnusedAssets() { }
     }
 
     /// <summary>Reads a stored asset: text as a TextAsset, JSON naming its "$class" as that ScriptableObject.</summary>
@@ -147,50 +135,28 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        Delete = 127, UpArrow = 273, DownArrow, RightArrow, LeftArrow,
-        F1 = 282, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12,
-        LeftShift = 304, LeftControl = 306, Mouse0 = 323, Mouse1, Mouse2
-    }
-
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-
-    public struct Touch
-    {
-        public int fingerId;
-        public Vector2 position;
-        public Vector2 deltaPosition;
-        public TouchPhase phase;
-        public int tapCount;
+        None = 0, Escape = 27, Space = 32, C = 99, F2 = 283, F12 = 293, Mouse0 = 323
     }
 
     /// <summary>Keys, buttons and touches are set by a host or test; the down and up flags last one frame.</summary>
     public static class Input
     {
         static readonly HashSet<KeyCode> s_held = new HashSet<KeyCode>(), s_down = new HashSet<KeyCode>(), s_up = new HashSet<KeyCode>();
-        static readonly List<Touch> s_touches = new List<Touch>();
 
         public static Vector3 mousePosition { get; set; }
-        public static bool multiTouchEnabled { get; set; }
 
         public static void PressKey(KeyCode key) { if (s_held.Add(key)) s_down.Add(key); }
         public static void ReleaseKey(KeyCode key) { if (s_held.Remove(key)) s_up.Add(key); }
-        public static void SetTouches(params Touch[] touches) { s_touches.Clear(); s_touches.AddRange(touches); }
 
-        public static bool GetKey(KeyCode key) { return s_held.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return s_down.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return s_up.Contains(key); }
         public static bool GetMouseButton(int button) { return s_held.Contains(KeyCode.Mouse0 + button); }
-        public static bool GetMouseButtonDown(int button) { return s_down.Contains(KeyCode.Mouse0 + button); }
-        public static bool GetMouseButtonUp(int button) { return s_up.Contains(KeyCode.Mouse0 + button); }
-        public static int touchCount => s_touches.Count;
-        public static Touch GetTouch(int index) { return s_touches[index]; }
+        /// <summary>Stand-in value: the fingers on the screen, set by a host or test.</summary>
+        public static int touchCount { get; set; }
 
         internal static void EndFrame() { s_down.Clear(); s_up.Clear(); }
 
-        internal static void Reset() { s_held.Clear(); s_down.Clear(); s_up.Clear(); s_touches.Clear(); mousePosition = Vector3.zero; }
+        internal static void Reset() { s_held.Clear(); s_down.Clear(); s_up.Clear(); touchCount = 0; mousePosition = Vector3.zero; }
     }
 
     public static class Screen
@@ -198,10 +164,8 @@ namespace UnityEngine
         public static int width { get; private set; }
         public static int height { get; private set; }
         public static float dpi { get; private set; }
-        public static bool fullScreen { get; set; }
-        public static Rect safeArea => new Rect(0, 0, width, height);
 
-        public static void SetResolution(int w, int h, bool fullscreen) { width = w; height = h; fullScreen = fullscreen; }
+        public static void SetResolution(int w, int h, bool fullscreen) { width = w; height = h; }
 
         /// <summary>Stand-in call: the dots per inch a device reports.</summary>
         public static void SetDpi(float value) { dpi = value; }
@@ -216,19 +180,14 @@ namespace UnityEngine
         public static string operatingSystem { get; set; }
         public static int graphicsShaderLevel { get; set; }
         public static int processorCount { get; set; }
-        public static int systemMemorySize { get; set; }
-        public static string deviceModel { get; set; }
 
-        internal static void Reset() { operatingSystem = "Linux"; graphicsShaderLevel = 50; processorCount = Environment.ProcessorCount; systemMemorySize = 8192; deviceModel = "PC"; }
+        internal static void Reset() { operatingSystem = "Linux"; graphicsShaderLevel = 50; processorCount = Environment.ProcessorCount; }
 
         static SystemInfo() { Reset(); }
     }
 
-    public enum CursorLockMode { None, Locked, Confined }
-
     public static class Cursor
     {
         public static bool visible { get; set; } = true;
-        public static CursorLockMode lockState { get; set; }
     }
 }

@@ -43,7 +43,6 @@ namespace UnityEngine
 
         public void EnableKeyword(string keyword) { m_keywords.Add(keyword); }
         public void DisableKeyword(string keyword) { m_keywords.Remove(keyword); }
-        public bool IsKeywordEnabled(string keyword) { return m_keywords.Contains(keyword); }
     }
 
     // material/materials give this renderer its own copies of the shared materials on first access, as the engine does;

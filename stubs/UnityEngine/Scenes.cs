@@ -1,5 +1,5 @@
 // Stand-in for the engine's scene management, written for this project. A host registers what each scene holds
-// with SceneManager.RegisterScene; loading builds it as a scene file would, then raises sceneLoaded.
+// with SceneManager.RegisterScene; loading builds it as a scene file would.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -14,12 +14,8 @@ namespace UnityEngine.SceneManagement
         internal string m_name;
 
         public string name => m_name;
-        public string path => m_name == null ? null : "Assets/Scenes/" + m_name + ".unity";
-        public int handle => m_handle;
-        public int buildIndex => SceneManager.BuildIndex(m_name);
         public bool isLoaded => SceneManager.s_loaded.Contains(this);
         public bool IsValid() { return m_handle != 0; }
-        public int rootCount => GetRootGameObjects().Length;
 
         public GameObject[] GetRootGameObjects()
         {
@@ -37,24 +33,13 @@ namespace UnityEngine.SceneManagement
     public static class SceneManager
     {
         static readonly Dictionary<string, Action<Scene>> s_builders = new Dictionary<string, Action<Scene>>();
-        static readonly List<string> s_buildOrder = new List<string>();
         internal static readonly List<Scene> s_loaded = new List<Scene>();
         static int s_nextHandle;
         static Scene s_active, s_building;
         internal static Scene DontDestroyScene;
 
-        public static event Action<Scene, LoadSceneMode> sceneLoaded;
-        public static event Action<Scene> sceneUnloaded;
-        public static event Action<Scene, Scene> activeSceneChanged;
-
         /// <summary>Stand-in call: what loading the named scene builds (its objects, as the scene file holds them).</summary>
-        public static void RegisterScene(string sceneName, Action<Scene> build)
-        {
-            s_builders[sceneName] = build;
-            if (!s_buildOrder.Contains(sceneName)) s_buildOrder.Add(sceneName);
-        }
-
-        internal static int BuildIndex(string sceneName) { return s_buildOrder.IndexOf(sceneName); }
+        public static void RegisterScene(string sceneName, Action<Scene> build) { s_builders[sceneName] = build; }
 
         internal static Scene SceneForNewObjects => s_building.IsValid() ? s_building : s_active;
 
@@ -62,8 +47,7 @@ namespace UnityEngine.SceneManagement
 
         internal static void Reset()
         {
-            sceneLoaded = null; sceneUnloaded = null; activeSceneChanged = null;
-            s_builders.Clear(); s_buildOrder.Clear(); s_loaded.Clear();
+            s_builders.Clear(); s_loaded.Clear();
             s_building = default;
             DontDestroyScene = NewScene("DontDestroyOnLoad");
             s_active = NewScene("Untitled");
@@ -72,28 +56,11 @@ namespace UnityEngine.SceneManagement
 
         static SceneManager() { Reset(); }
 
-        public static int sceneCount => s_loaded.Count;
-
-        public static int sceneCountInBuildSettings => s_buildOrder.Count;
-
         public static Scene GetActiveScene() { return s_active; }
-
-        public static Scene GetSceneAt(int index) { return s_loaded[index]; }
 
         public static Scene GetSceneByName(string sceneName) { return s_loaded.FirstOrDefault(s => s.name == sceneName); }
 
-        public static bool SetActiveScene(Scene scene)
-        {
-            if (!scene.isLoaded) return false;
-            Scene old = s_active;
-            s_active = scene;
-            activeSceneChanged?.Invoke(old, scene);
-            return true;
-        }
-
         public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) { LoadSceneAsync(sceneName, mode); }
-
-        public static void LoadScene(int buildIndex, LoadSceneMode mode = LoadSceneMode.Single) { LoadScene(s_buildOrder[buildIndex], mode); }
 
         /// <summary>The load takes effect at the start of the next frame, as in the engine.</summary>
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
@@ -103,34 +70,17 @@ namespace UnityEngine.SceneManagement
             return op;
         }
 
-        public static AsyncOperation UnloadSceneAsync(string sceneName)
-        {
-            var op = new AsyncOperation();
-            Scene scene = GetSceneByName(sceneName);
-            Engine.s_nextFrame.Add(() => { Unload(scene); op.isDone = true; });
-            return op;
-        }
-
-        public static AsyncOperation UnloadSceneAsync(Scene scene) { return UnloadSceneAsync(scene.name); }
-
-        static void Unload(Scene scene)
-        {
-            if (!scene.IsValid()) return;
-            foreach (GameObject go in scene.GetRootGameObjects()) Engine.DestroyNow(go);
-            s_loaded.Remove(scene);
-            sceneUnloaded?.Invoke(scene);
-        }
-
         static void LoadNow(string sceneName, LoadSceneMode mode)
         {
             Scene scene = NewScene(sceneName);
             if (mode == LoadSceneMode.Single)
             {
-                foreach (Scene old in s_loaded.ToArray()) Unload(old);
-                Scene previous = s_active;
+                foreach (Scene old in s_loaded.ToArray())
+                {
+                    foreach (GameObject go in old.GetRootGameObjects()) Engine.DestroyNow(go);
+                    s_loaded.Remove(old);
+                }
                 s_active = scene;
-                Time.MarkLevelLoad();
-                activeSceneChanged?.Invoke(previous, scene);
             }
             s_loaded.Add(scene);
             Debug.Log("Scene loaded: " + sceneName + " (" + mode + ")");
@@ -141,7 +91,6 @@ namespace UnityEngine.SceneManagement
                 try { build(scene); }
                 finally { s_building = outer; }
             }
-            sceneLoaded?.Invoke(scene, mode);
         }
     }
 }
