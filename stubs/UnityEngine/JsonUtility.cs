@@ -16,7 +16,7 @@ namespace UnityEngine
         public static string ToJson(object obj, bool prettyPrint = false)
         {
             if (obj == null) return "";
-            return JsonConvert.SerializeObject(obj, prettyPrint ? Formatting.Indented : Formatting.None, Settings(obj as Object));
+            return JsonConvert.SerializeObject(obj, prettyPrint ? Formatting.Indented : Formatting.None, Settings());
         }
 
         public static T FromJson<T>(string json) { return (T)FromJson(json, typeof(T)); }
@@ -25,20 +25,20 @@ namespace UnityEngine
         {
             if (string.IsNullOrEmpty(json)) return null;
             if (typeof(Object).IsAssignableFrom(type)) throw new ArgumentException("Cannot deserialize JSON to new instances of type '" + type.Name + ".'");
-            return JsonConvert.DeserializeObject(json, type, Settings(null));
+            return JsonConvert.DeserializeObject(json, type, Settings());
         }
 
         public static void FromJsonOverwrite(string json, object objectToOverwrite)
         {
             if (string.IsNullOrEmpty(json)) return;
-            JsonConvert.PopulateObject(json, objectToOverwrite, Settings(objectToOverwrite as Object));
+            JsonConvert.PopulateObject(json, objectToOverwrite, Settings());
         }
 
-        static JsonSerializerSettings Settings(Object root)
+        static JsonSerializerSettings Settings()
         {
             return new JsonSerializerSettings
             {
-                ContractResolver = new EngineContractResolver(root),
+                ContractResolver = new EngineContractResolver(),
                 ObjectCreationHandling = ObjectCreationHandling.Replace,
                 ReferenceLoopHandling = ReferenceLoopHandling.Ignore,
                 MissingMemberHandling = MissingMemberHandling.Ignore,
@@ -48,10 +48,6 @@ namespace UnityEngine
 
         class EngineContractResolver : DefaultContractResolver
         {
-            readonly Object m_root;
-
-            public EngineContractResolver(Object root) { m_root = root; }
-
             protected override JsonContract CreateContract(Type objectType)
             {
                 JsonContract contract = base.CreateContract(objectType);
@@ -87,12 +83,6 @@ namespace UnityEngine
                     else p.ItemConverter = new ObjectReferenceConverter();
                 }
                 return p;
-            }
-
-            protected override JsonObjectContract CreateObjectContract(Type objectType)
-            {
-                JsonObjectContract c = base.CreateObjectContract(objectType);
-                return c;
             }
         }
 
