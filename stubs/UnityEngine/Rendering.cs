@@ -229,14 +229,11 @@ namespace UnityEngine
         internal bool m_emissionEnabled = true;
 
         public bool isPlaying { get; private set; }
-        public bool isPaused { get; private set; }
 
         public EmissionModule emission => new EmissionModule(this);
 
-        public void Play() { isPlaying = true; isPaused = false; }
-        public void Stop() { isPlaying = false; isPaused = false; }
-        public void Pause() { if (isPlaying) { isPlaying = false; isPaused = true; } }
-        public void Clear() { }
+        public void Play() { isPlaying = true; }
+        public void Stop() { isPlaying = false; }
 
         public struct EmissionModule
         {
