@@ -86,8 +86,6 @@ namespace Game.Tests
             var player = go.AddComponent<TrackPlayer>();
             player.Type = type;
             player.Track = track;
-            // The hidden AudioSource field is filled in the editor through Init and saved with the scene.
-            player.Init();
             go.SetActive(true);
             return player;
         }

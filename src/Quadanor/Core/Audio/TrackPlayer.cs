@@ -38,6 +38,7 @@ namespace Quadanor.Core.Audio
 
         private void Awake()
         {
+            Init();
             if (PlayOnAwake)
             {
                 Play( Delay);
