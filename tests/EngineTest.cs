@@ -56,6 +56,14 @@ namespace Game.Tests
             return collection;
         }
 
+        protected static Condition Cond(int hash, bool satisfied)
+        {
+            var c = ScriptableObject.CreateInstance<Condition>();
+            c.hash = hash;
+            c.satisfied = satisfied;
+            return c;
+        }
+
         protected static PopUpManager BuildPopUpManager()
         {
             var go = Inactive("PopUpManager");

@@ -119,14 +119,6 @@ namespace Game.Tests
             Assert.False(AllConditions.CheckCondition(Cond(2, true)));
         }
 
-        private static Condition Cond(int hash, bool satisfied)
-        {
-            var c = ScriptableObject.CreateInstance<Condition>();
-            c.hash = hash;
-            c.satisfied = satisfied;
-            return c;
-        }
-
         private static AllConditions All(string name, params Condition[] conditions)
         {
             var all = ScriptableObject.CreateInstance<AllConditions>();

@@ -219,14 +219,6 @@ namespace Game.Tests
             return rc;
         }
 
-        private static Condition Cond(int hash, bool satisfied)
-        {
-            var c = ScriptableObject.CreateInstance<Condition>();
-            c.hash = hash;
-            c.satisfied = satisfied;
-            return c;
-        }
-
         private static AllConditions All(params Condition[] conditions)
         {
             var all = ScriptableObject.CreateInstance<AllConditions>();
