@@ -29,12 +29,14 @@ namespace Game.Tests
             TrackPlayer voice = Player("Voice", SoundType.Voice, Track(1f, 2f, false));
             voice.TurnOffAtTheEnd = true;
             settings.SoundVolume = 0.5f;
-            voice.Play(0);
+            voice.Play(0.5f);
             Assert.Equal(0.5f, voice.AudioSource.volume, 4);
             Engine.Frame();
             Assert.Equal(0.18f, settings.MusicVolume, 4);
             Assert.Equal(0.09f, music.AudioSource.volume, 4);
             Engine.RunFor(2.1f);
+            Assert.True(voice.gameObject.activeSelf);
+            Engine.RunFor(0.5f);
             Assert.Equal(0.6f, settings.MusicVolume, 4);
             Assert.Equal(0.3f, music.AudioSource.volume, 4);
             Assert.False(voice.gameObject.activeSelf);
@@ -43,7 +45,7 @@ namespace Game.Tests
             Engine.RunFor(1f);
             music.PlayToPause();
             Assert.True(music.AudioSource.isPlaying);
-            Assert.InRange(music.AudioSource.time, 2.1f, 2.2f);
+            Assert.InRange(music.AudioSource.time, 2.6f, 2.7f);
         }
 
         [Fact]

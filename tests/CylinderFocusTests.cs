@@ -136,7 +136,7 @@ namespace Game.Tests
         {
             var solver = StageTwo(out _);
             new GameObject("CoroutineHandler", typeof(CoroutineHandler));
-            Random.InitState(1);
+            Random.InitState(3);
             solver.Randomize();
             Assert.True(Engine.RunUntil(() => solver.RotationSpeed == 1f));
             Assert.Contains(solver.Triangles, t => t.localEulerAngles.y != 0f);

@@ -49,7 +49,8 @@ namespace Game.Tests
             PlayerReactStack.GetInstance().Clear();
             ProjectInteractableListCreator.GetInstance().DeleteObject();
             var resolver = new GameObject("Resolver").AddComponent<ActiveObjectResolver>();
-            var lever = new GameObject("Lever").AddComponent<Interactable>();
+            var lever = new GameObject("Lever", typeof(ReactionCollection)).AddComponent<Interactable>();
+            lever.defaultReactionCollection = lever.GetComponent<ReactionCollection>();
             var solver = Inactive("Solver").AddComponent<PuzzleSolver>();
             solver.Solutions = new() { new PuzzleSolver.AreaSolution { AreaName = "Hall", Interactables = new() { lever } } };
             var saver = Inactive("Saver");

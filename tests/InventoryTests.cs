@@ -59,11 +59,11 @@ namespace Game.Tests
 
             Collection(Reaction<BlockInputReaction>(r => r.Duration = 1f)).React();
             Engine.Frame();
-            Assert.True(ui.IsInputBlocked);
+            Assert.True(ui.InputBlocker.activeSelf);
             Engine.RunFor(0.9f);
-            Assert.True(ui.IsInputBlocked);
+            Assert.True(ui.InputBlocker.activeSelf);
             Engine.RunFor(0.15f);
-            Assert.False(ui.IsInputBlocked);
+            Assert.False(ui.InputBlocker.activeSelf);
 
             var panel = new GameObject("InventoryPanel");
             var rect = panel.AddComponent<RectTransform>();

@@ -36,6 +36,8 @@ namespace Game.Tests
             ProfilesManager.DeleteAllUsers();
             Assert.False(File.Exists(Path.Combine(DataPath, "MetaData", "User", "Profiles.json")));
             Assert.False(File.Exists(Path.Combine(DataPath, "MetaData", "User", "LastActiveUser.json")));
+            Assert.Empty(ProfilesManager.GetUsersList());
+            Assert.Null(ProfilesManager.GetCurrentUser());
         }
     }
 }

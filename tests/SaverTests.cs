@@ -20,7 +20,7 @@ namespace Game.Tests
         private Saver saver;
         private LoadingFX fx;
         private GameObject door;
-        private Interactable lever, cube;
+        private Interactable lever, cube, plain;
         private FirstSaveScene firstSave;
         private int firstSaves;
 
@@ -69,6 +69,7 @@ namespace Game.Tests
         {
             LoadLocation();
             lever.Interact();
+            plain.Interact();
             cube.Interact();
             Engine.RunFor(2.1f);
             Assert.True(door.activeSelf);
@@ -87,6 +88,7 @@ namespace Game.Tests
             Assert.True(Engine.RunUntil(() => door.activeSelf, 5));
             Assert.True(open.satisfied);
             Assert.True(Engine.RunUntil(() => !Saver.isLoading, 120));
+            Assert.DoesNotContain(Debug.Messages, m => m.type == LogType.Exception);
             Assert.Equal(1f, Time.timeScale);
             Assert.False(loading.satisfied);
             Engine.RunFor(2.1f);
@@ -183,6 +185,7 @@ namespace Game.Tests
                 setOpen.satisfied = true;
                 var required = Cond(1, false);
                 lever = Interactable("Lever", ActiveCollection(setOpen, openDoor), required);
+                plain = Inactive("Plain").AddComponent<Interactable>();
                 cube = Interactable("CubeSolvedInteraction", ActiveCollection(ScriptableObject.CreateInstance<SaveReaction>()));
                 Inactive("Cube").AddComponent<CubeLoading>().CubeSolvedInSave = cubeSolved;
                 firstSave = Inactive("FirstSave").AddComponent<FirstSaveScene>();

@@ -17,14 +17,18 @@ namespace Game.Tests
             counter.OnComplete = new UnityEvent();
             int completed = 0;
             counter.OnComplete.AddListener(() => completed++);
+            var tap = new UnityEvent();
+            tap.AddPersistentListener(counter.Interact);
             counter.gameObject.SetActive(true);
-            counter.Interact();
+            tap.Invoke();
             Engine.Frame();
             Assert.Equal(0, completed);
-            counter.Interact();
+            tap.Invoke();
             Engine.Frame();
             Assert.Equal(1, completed);
             Assert.Null(counter.gameObject.GetComponent<InteractionsCounter>());
+            tap.Invoke();
+            Assert.Equal(1, completed);
 
             var go = Inactive("Indication");
             var systems = new List<ParticleSystem> { go.AddComponent<ParticleSystem>(), new GameObject("Sparks").AddComponent<ParticleSystem>() };

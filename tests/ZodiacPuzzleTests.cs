@@ -55,6 +55,8 @@ namespace Game.Tests
             zodiac.CheckAllOnPlace();
             Assert.False(zodiac.AllOnPlace);
 
+            // A reshuffle that leaves a rune in its right place at 0 degrees.
+            Random.InitState(1);
             zodiac.OnExitAreasreset();
             Engine.RunFor(0.2f);
             Assert.Empty(zodiac.PlaceRunes);
@@ -117,14 +119,17 @@ namespace Game.Tests
             int angle = Mathl.Mod((int)(rune.CorrectAngle - rune.CurrentAngleOnBase) + offset, 360);
             while (m_base.SnapAngle != angle)
                 Drag(30);
-            zodiac.CheckAngels();
             rune.transform.SetParent(stand);
             zodiac.AddRuneToList(rune);
         }
 
+        /// <summary>
+        /// A turn of the base; the scene checks the runes after each turn.
+        /// </summary>
         void Drag(float dx)
         {
             ExecuteEvents.Execute(m_handle, new PointerEventData(null) { delta = new Vector2(dx, 0) }, ExecuteEvents.dragHandler);
+            ZodiacPuzzleController.Instance.CheckAngels();
         }
 
         static RuneController Rune(int i)

@@ -15,6 +15,9 @@ namespace UnityEngine.Events
 
         public int GetPersistentEventCount() { return m_persistent; }
 
+        /// <summary>As in the engine, a listener whose target is a destroyed Object is not called.</summary>
+        internal static bool Callable(Delegate call) { return !(call.Target is Object target) || target; }
+
     }
 
     [Serializable]
@@ -31,7 +34,7 @@ namespace UnityEngine.Events
         /// <summary>Stand-in call: a listener as a scene file holds it.</summary>
         public void AddPersistentListener(UnityAction call) { m_persistent++; m_calls.Add(call); }
 
-        public void Invoke() { foreach (UnityAction a in m_calls.ToArray()) a(); }
+        public void Invoke() { foreach (UnityAction a in m_calls.ToArray()) if (Callable(a)) a(); }
     }
 
     [Serializable]
@@ -48,7 +51,7 @@ namespace UnityEngine.Events
         /// <summary>Stand-in call: a listener as a scene file holds it.</summary>
         public void AddPersistentListener(UnityAction<T0> call) { m_persistent++; m_calls.Add(call); }
 
-        public void Invoke(T0 arg0) { foreach (UnityAction<T0> a in m_calls.ToArray()) a(arg0); }
+        public void Invoke(T0 arg0) { foreach (UnityAction<T0> a in m_calls.ToArray()) if (Callable(a)) a(arg0); }
     }
 
     [Serializable]
@@ -60,6 +63,6 @@ namespace UnityEngine.Events
 
         public void RemoveListener(UnityAction<T0, T1> call) { m_calls.Remove(call); }
 
-        public void Invoke(T0 arg0, T1 arg1) { foreach (UnityAction<T0, T1> a in m_calls.ToArray()) a(arg0, arg1); }
+        public void Invoke(T0 arg0, T1 arg1) { foreach (UnityAction<T0, T1> a in m_calls.ToArray()) if (Callable(a)) a(arg0, arg1); }
     }
 }

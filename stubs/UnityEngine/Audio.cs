@@ -21,7 +21,7 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>isPlaying holds from Play (or the end of PlayDelayed's delay) until clip.length seconds of scaled time pass, unless it loops.</summary>
+    /// <summary>isPlaying holds from Play or PlayDelayed (its delay included) until clip.length seconds of scaled time pass, unless it loops.</summary>
     public sealed class AudioSource : Behaviour
     {
         readonly PlaybackClock m_clock;
@@ -74,7 +74,7 @@ namespace UnityEngine
             }
         }
 
-        public bool IsPlaying { get { Settle(); return m_playing && !m_paused && Now >= m_origin; } }
+        public bool IsPlaying { get { Settle(); return m_playing && !m_paused; } }
 
         public double Position
         {

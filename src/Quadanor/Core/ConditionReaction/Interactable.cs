@@ -25,8 +25,10 @@ namespace Quadanor.Core.ConditionReaction
 			}
 
 			if (defaultReactionCollection)
+			{
 				defaultReactionCollection.React();
-			PlayerReactStack.GetInstance().Push(new MetaReact(this, -1));
+				PlayerReactStack.GetInstance().Push(new MetaReact(this, -1));
+			}
 		}
 
 		private static bool AllHold(Condition[] requiredConditions)

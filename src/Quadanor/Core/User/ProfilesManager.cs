@@ -201,6 +201,10 @@ namespace Quadanor.Core.User
 
 			// and the last active user
 			MetaSerializer.Delete(Path: m_savingPath, ComponentName: m_savingLastActiveUserName);
+
+			// and the users held in memory
+			m_usersContainer.Users.Clear();
+			currentUser = null;
 		}
 
 		/// <summary>

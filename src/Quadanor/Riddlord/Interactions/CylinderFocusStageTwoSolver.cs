@@ -81,6 +81,7 @@ namespace Quadanor.Riddlord.Interactions
         public Quaternion TargetRotation;
 
         private Dictionary<string, Vector3> m_correctRotations;
+        private bool m_isRandomizing;
 
 
         protected override void Awake()
@@ -150,6 +151,7 @@ namespace Quadanor.Riddlord.Interactions
         {
             // Randomisation uses half speed, and full speed is restored only after all steps.
             RotationSpeed = 0.5f;
+            m_isRandomizing = true;
             for (int k = 0; k < steps; k++)
             {
                 int row = m_grid.GetLength(0);
@@ -171,6 +173,7 @@ namespace Quadanor.Riddlord.Interactions
                 }
             }
             RotationSpeed = 1f;
+            m_isRandomizing = false;
         }
 
         public int GetColumn(CylinderFocusStageTwoDetail detail)
@@ -412,6 +415,12 @@ namespace Quadanor.Riddlord.Interactions
 
         private void CheckPuzzle()
         {
+            // The scramble's moves never check, so it cannot solve the puzzle midway.
+            if (m_isRandomizing)
+            {
+                return;
+            }
+
             var builder = new StringBuilder();
 
             foreach (var triangle in Triangles)
@@ -477,8 +486,12 @@ namespace Quadanor.Riddlord.Interactions
                 }
             }
             foreach (var triangle in Triangles)
+            {
                 if (m_correctRotations.ContainsKey(triangle.name))
+                {
                     triangle.localEulerAngles = m_correctRotations[triangle.name];
+                }
+            }
             CheckPuzzle();
         }
 

@@ -40,10 +40,11 @@ namespace Quadanor.Riddlord.Interactions
         }
 
         /// <summary>
-        /// Turns the base back to 0 degrees after the delay.
+        /// Snaps back to 0 degrees at once, so callers read the new angle; the base turns back after the delay.
         /// </summary>
         public void ResetRotation(float delay)
         {
+            SnapAngle = 0;
             StartCoroutine(ResetRotationCoroutine(delay));
         }
 

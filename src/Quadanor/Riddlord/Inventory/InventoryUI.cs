@@ -24,11 +24,6 @@ namespace Quadanor.Riddlord.Inventory
 
         private Coroutine m_unblockCoroutine;
 
-        public bool IsInputBlocked
-        {
-            get { return InputBlocker.activeSelf; }
-        }
-
         /// <summary>
         /// Blocking with a positive duration unblocks after it (scaled time); a zero duration blocks
         /// until BlockInput is called with block false. A new call replaces a pending unblock.
