@@ -7,7 +7,7 @@ public static class EndPoints
     /// </summary>
     public static string Url()
     {
-        return "http://172.16.0.60:8000/";
+        return "https://172.16.0.60:8000/";
     }
 
     /// <summary>

@@ -188,9 +188,9 @@ public class Hint : MonoBehaviour
         {
             PopUpManager.Instance.Show(Type, titleUse, String.Empty, hintTime);
         }
-        // Every shown hint starts the next delay again from zero.
+        // Every shown hint starts the next delay again from zero; a hint switched off stays off.
         timeNormalize = timer = 0f;
-        timerOn = true;
+        timerOn = off == false;
 
         numTimer++;
 

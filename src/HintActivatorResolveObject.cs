@@ -24,8 +24,9 @@ public class HintActivatorResolveObject : MonoBehaviour
 
     public void InitListener()
     {
-        // Calling this more than once adds the listener more than once, and each change then fires
-        // the events repeatedly.
+        // Removing first keeps the listener from being added twice when Start runs after
+        // HintListener.ListeneredAll.
+        ActiveObjectResolver.Instance.OnActiveObjectChanged.RemoveListener(OnActiveObject);
         ActiveObjectResolver.Instance.OnActiveObjectChanged.AddListener(OnActiveObject);
     }
 

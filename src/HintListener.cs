@@ -17,8 +17,7 @@ public class HintListener : MonoBehaviour
         for (int i = 0; i < HintActivators.Length; i++)
         {
             HintActivators[i].gameObject.SetActive(true);
-            // Start also subscribes, so an activator whose Start runs after this call is
-            // subscribed twice.
+            // Start subscribes again, which InitListener keeps to one listener.
             HintActivators[i].InitListener();
         }
     }

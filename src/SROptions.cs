@@ -184,7 +184,6 @@ public partial class SROptions
         {
             string str = string.Empty;
 
-            // The switch result is always overwritten below, so the panel shows one fixed label.
             switch (SystemInfo.graphicsShaderLevel)
             {
                 case 50:
@@ -216,8 +215,6 @@ public partial class SROptions
                     str = "Undefined                 ";
                     break;
             }
-
-            str = "OpenGL ES 3.1 capabilities";
 
             return str;
         }

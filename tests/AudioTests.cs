@@ -40,6 +40,12 @@ namespace Game.Tests
             Assert.Equal(0.6f, settings.MusicVolume, 4);
             Assert.Equal(0.3f, music.AudioSource.volume, 4);
             Assert.False(voice.gameObject.activeSelf);
+            voice.gameObject.SetActive(true);
+            voice.Play(0f);
+            Engine.Frame();
+            Assert.Equal(0.18f, settings.MusicVolume, 4);
+            voice.gameObject.SetActive(false);
+            Assert.Equal(0.6f, settings.MusicVolume, 4);
 
             music.Pause();
             Engine.RunFor(1f);

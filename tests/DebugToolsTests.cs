@@ -87,7 +87,7 @@ namespace Game.Tests
             options.ChangeHand = SROptions.Hand.Right;
             Assert.Equal(InventorySide.RIGHT, layout.Anchor);
             Assert.Equal("English", options.SystemLenguage);
-            Assert.Equal("OpenGL ES 3.1 capabilities", options.GraphicsDeviceShaderLavel);
+            Assert.Equal("Shader Model 5.0          ", options.GraphicsDeviceShaderLavel);
             SystemInfo.processorCount = 8;
             Assert.Equal("Hi", options.IsHiEndDevice);
             SystemInfo.processorCount = 4;

@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Quadanor.Core.Saver;
 using Quadanor.Core.User;
 using UnityEngine;
@@ -32,6 +33,11 @@ namespace Game.Tests
             var lastActive = (Profile)MetaSerializer.DeserializeFromJson<Profile>("User", "LastActiveUser");
             Assert.Equal(artorias.UserID, lastActive.UserID);
             Assert.Same(artorias, ProfilesManager.GetCurrentUser());
+            // A restart: the current user is read back from storage, then deleted.
+            typeof(ProfilesManager).GetField("m_currentUser", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            ProfilesManager.DeleteUser(ProfilesManager.GetCurrentUser());
+            Assert.Null(ProfilesManager.GetCurrentUser());
+            Assert.Equal(new[] { "Patches the Unbreakable" }, ProfilesManager.GetUsersList().Select(u => u.UserName));
 
             ProfilesManager.DeleteAllUsers();
             Assert.False(File.Exists(Path.Combine(DataPath, "MetaData", "User", "Profiles.json")));

@@ -81,6 +81,7 @@ namespace Game.Tests
             Assert.True(cubeSolved.satisfied);
             saver.Load();
             Assert.Equal(100f, Time.timeScale);
+            Assert.Equal(2f, Time.fixedDeltaTime, 4);
             Assert.True(loading.satisfied && Saver.isLoading && fx.Scene1_Loadscreen.activeSelf);
             Engine.Frame();
             Assert.True(fx.FXGO.activeSelf);
@@ -90,6 +91,7 @@ namespace Game.Tests
             Assert.True(Engine.RunUntil(() => !Saver.isLoading, 120));
             Assert.DoesNotContain(Debug.Messages, m => m.type == LogType.Exception);
             Assert.Equal(1f, Time.timeScale);
+            Assert.Equal(0.02f, Time.fixedDeltaTime, 4);
             Assert.False(loading.satisfied);
             Engine.RunFor(2.1f);
             Assert.False(fx.FXGO.activeSelf);

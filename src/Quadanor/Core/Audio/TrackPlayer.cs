@@ -82,6 +82,13 @@ namespace Quadanor.Core.Audio
             {
                 AudioSettings.GetInstance().OnMusicVolumeChanged.RemoveListener(OnVolumeChanged);
             }
+
+            // A voice cut off while playing gives the music its saved volume back.
+            if (Type == SoundType.Voice && prevIsPlaying)
+            {
+                AudioSettings.GetInstance().MusicVolume = prevSoundVolume;
+                prevIsPlaying = false;
+            }
         }
 
         private void Update()
@@ -92,6 +99,8 @@ namespace Quadanor.Core.Audio
             {
                 if (!AudioSource.isPlaying)
                 {
+                    // Cleared so a reactivated player waits for its next Play.
+                    playing = false;
                     this.gameObject.SetActive(false);
                 }
             }

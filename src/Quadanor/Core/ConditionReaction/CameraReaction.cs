@@ -25,7 +25,7 @@ namespace Quadanor.Core.ConditionReaction {
         protected override void ImmediateReaction()
         {
             m_cameraOrbitController = CameraOrbitController.Instance;
-            // Only logs; the snapshot branch still uses the controller and throws if it is null.
+            // Only logs; without a controller the snapshot is not applied.
             if (m_cameraOrbitController == null)
             {
                 Debug.LogError("m_cameraOrbitController not specified!!!! SCENE: " + SceneManager.GetActiveScene().name, Target);
@@ -34,14 +34,18 @@ namespace Quadanor.Core.ConditionReaction {
             // A snapshot wins over the orbit settings and is applied with zero transition time.
             if (Snapshot)
             {
-                m_cameraOrbitController.ActivateSnapshot(Snapshot, 0f);
+                if (m_cameraOrbitController != null)
+                {
+                    m_cameraOrbitController.ActivateSnapshot(Snapshot, 0f);
+                }
             }
             else
             {
-				// Only logs; the calls below still throw on a null orbit center.
+				// Without an orbit center there is nothing to activate or scale.
 				if (CameraOrbit == null)
                 {
                     Debug.LogError("CameraOrbit not specified!!!! SCENE: " + SceneManager.GetActiveScene().name, Target);
+                    return;
                 }
 
                 if (ActivateOrbitCenter)

@@ -38,7 +38,7 @@ namespace Quadanor.Core.ConditionReaction
                     Debug.LogWarning("AllConditions has not been created yet. It will be create automatically. Make sure it is created inside Resources folder.");
                 }
 
-                if(Application.isPlaying)
+                if(Application.isPlaying && instance)
                 {
                     
                     // In play mode, a scene change swaps the cached instance for the new scene's
@@ -105,8 +105,11 @@ namespace Quadanor.Core.ConditionReaction
 
         public static bool CheckCondition(Condition requiredCondition)
 		{
-            Condition[] conditionsOriginal = Instance.conditions;
-			Condition[] conditionsOriginalBase = InstanceOriginal.conditions;
+            AllConditions sceneAsset = Instance;
+			AllConditions sharedAsset = InstanceOriginal;
+			// A missing asset has only logged its warning; its list is left out.
+            Condition[] conditionsOriginal = sceneAsset ? sceneAsset.conditions : null;
+			Condition[] conditionsOriginalBase = sharedAsset ? sharedAsset.conditions : null;
 
 
 			Condition targetCondition = null;

@@ -80,7 +80,7 @@ namespace Quadanor.Core.Saver
                 PlayerReactStack.GetInstance().CanReplaceReact = true;
                 Time.timeScale = TimeScale;
                 // Fixed step is scaled too so physics keeps pace with the faster clock.
-                Time.fixedDeltaTime = TimeScale;
+                Time.fixedDeltaTime = 0.02f * TimeScale;
                 // Sets IsGameLoading so conditions can tell replay from live play.
                 IsGameLoading.satisfied = load = true;
                 LoadingFX.Instance.ShowSceneLoader(GetSceneIndex(), true, 0f);
@@ -114,7 +114,7 @@ namespace Quadanor.Core.Saver
         {
             // Resets both clocks and the loading condition set in LoadScene.
             Time.timeScale = 1f;
-            Time.fixedDeltaTime = 1f;
+            Time.fixedDeltaTime = 0.02f;
             load = false;
             IsGameLoading.satisfied = false;
             Singleton<InventoryUI>.Instance.ClosePreviewPanel();

@@ -13,9 +13,8 @@ namespace Quadanor.Core.Saver
 		{
 			PlayerReactions = playerReactions;
 		}
-		public void Apply(MetaReact[] playerReactions)
+		public void Apply(ref MetaReact[] playerReactions)
 		{
-			// Assigns only the parameter, so the caller's array is unchanged.
 			playerReactions = PlayerReactions;
 		}
 	}

@@ -163,14 +163,14 @@ namespace Quadanor.Core.User
 			// Lazily restores the last active user from storage the first time it is asked for.
 			if (currentUser == null)
 			{
-				// The restored profile is a new instance, not the one in the users list, so
-				// reference comparisons against list entries fail for it.
+				// The restored profile is a new instance, so the list's entry with its ID is used,
+				// and reference comparisons against list entries hold for it.
 				var lastActiveUser = MetaSerializer.DeserializeFromJson<Profile>(
 					Path: m_savingPath, ComponentName: m_savingLastActiveUserName) as Profile;
 
 				if (lastActiveUser != null)
 				{
-					currentUser = lastActiveUser;
+					currentUser = m_usersContainer.Users.FirstOrDefault(x => x.UserID == lastActiveUser.UserID) ?? lastActiveUser;
 				}
 			}
 
