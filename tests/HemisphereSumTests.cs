@@ -67,6 +67,7 @@ namespace Game.Tests
             Assert.Equal(3, seven.CurrentPath.Count);
             Engine.RunFor(0.5f);
             Assert.Same(seven, solver.Points[9].Snippet);
+            seven.Speed = 4.5f;
             Assert.True(Engine.RunUntil(() => seven.CurrentPath.Count == 0, 600));
             Assert.Same(seven, solver.Points[5].Snippet);
             Assert.Equal(0f, Vector3.Distance(seven.transform.position, solver.Points[5].Transform.position), 1);

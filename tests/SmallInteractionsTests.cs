@@ -63,6 +63,10 @@ namespace Game.Tests
             paper.UpdateEmission();
             Assert.Equal(0f, emission.GetFloat("_Emcolortexture"));
             Assert.Equal(0.6f, emission.GetFloat("_Emissivemultiplier"), 4);
+
+            paper.SetIllumination(false);
+            Engine.RunFor(2.1f);
+            Assert.Equal(0f, emission.GetFloat("_Emissivemultiplier"), 4);
         }
 
         [Fact]

@@ -89,9 +89,10 @@ namespace Quadanor.Riddlord.Interactions
                 }
 
 
-                m_transform.Translate((CurrentPath[CurrentPath.Count - 1].position - m_transform.position).normalized * Time.deltaTime * Speed, Space.World);
+                m_transform.Translate((CurrentPath[CurrentPath.Count - 1].position - m_transform.position).normalized * Mathf.Clamp(Time.deltaTime * Speed, 0, Vector3.Distance(m_transform.position, CurrentPath[CurrentPath.Count - 1].position)), Space.World);
 
-                // A waypoint counts as reached within 0.01 units, after which it is popped and the
+                // The step stops on the waypoint, so a fast tile never overshoots it. A waypoint
+                // counts as reached within 0.01 units, after which it is popped and the
                 // next-to-last becomes the new goal.
                 if (Vector3.Distance(m_transform.position, CurrentPath[CurrentPath.Count - 1].position) < 0.01f)
                     CurrentPath.RemoveAt(CurrentPath.Count - 1);
@@ -102,7 +103,7 @@ namespace Quadanor.Riddlord.Interactions
                 // between points snaps to the last claimed one.
                 if (Vector3.Distance(m_transform.position, CurrentPoint.Transform.position) > 0.01f)
                 {
-                    m_transform.Translate((CurrentPoint.Transform.position - m_transform.position).normalized * Time.deltaTime * Speed, Space.World);
+                    m_transform.Translate((CurrentPoint.Transform.position - m_transform.position).normalized * Mathf.Clamp(Time.deltaTime * Speed, 0, Vector3.Distance(m_transform.position, CurrentPoint.Transform.position)), Space.World);
                 }
             }
 
@@ -145,7 +146,7 @@ namespace Quadanor.Riddlord.Interactions
             HemisphereSumSolver.Instance.CheckPuzzle();
         }
 
-        private void OnDragGizmos()
+        private void OnDrawGizmos()
         {
             Gizmos.color = Color.yellow;
             if (CurrentPath != null)

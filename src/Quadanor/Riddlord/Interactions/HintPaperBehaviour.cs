@@ -29,12 +29,16 @@ namespace Quadanor.Riddlord.Interactions
             // A pending immediate update replaces a pending animation.
             if (updateEmissionOnActivation)
             {
+                updateEmissionOnActivation = false;
                 animateIlluminationOnActivation = false;
                 UpdateEmissionImmediately();
             }
 
             if (animateIlluminationOnActivation)
+            {
+                animateIlluminationOnActivation = false;
                 StartCoroutine("IlluminationAnimation");
+            }
         }
 
         private void OnDisable()
@@ -43,8 +47,10 @@ namespace Quadanor.Riddlord.Interactions
 
         public void SetIllumination(bool state)
         {
+            // Turning a lit paper off runs the same animation as a fade-out.
+            bool wasLit = Illumination;
             Illumination = state;
-            if (Illumination)
+            if (Illumination || wasLit)
             {
                 if (gameObject.activeInHierarchy)
                 {
@@ -63,7 +69,8 @@ namespace Quadanor.Riddlord.Interactions
         /// <summary>
         /// Fades over 2 seconds, since speed 0.5 per second takes lerp from 0 to 1. An active
         /// pattern aims for IlluminationTargetMax and halves the colour intensity. Otherwise it
-        /// aims for IlluminationTargetMin and leaves the colour intensity at 1.
+        /// aims for IlluminationTargetMin and leaves the colour intensity at 1. When unlit it runs
+        /// backwards, ending dark with the colour intensity at 1.
         /// </summary>
         private IEnumerator IlluminationAnimation()
         {
@@ -80,7 +87,7 @@ namespace Quadanor.Riddlord.Interactions
                 lerp = Mathf.Clamp(lerp + Time.deltaTime * speed, 0, 1);
 
                 PaperRenderer.materials[1].SetFloat("_Emissivemultiplier", IlluminationCurve.Evaluate(Illumination ? lerp : 1 - lerp) * illuminationTarget);
-                float colorIntensity = Mathf.Lerp(1, colorIntensityTarget, lerp);
+                float colorIntensity = Mathf.Lerp(1, colorIntensityTarget, Illumination ? lerp : 1 - lerp);
                 PaperRenderer.materials[1].SetFloat("_Colorintensity", colorIntensity);
                 yield return null;
             }
@@ -102,9 +109,9 @@ namespace Quadanor.Riddlord.Interactions
         {
             PaperRenderer.materials[1].SetFloat("_Emcolortexture", (IsPatternActive) ? 1 : 0);
             // Emission is 0 when unlit. When lit it is the max target with the pattern shown, or
-            // the min target without it.
+            // the min target without it; only a lit pattern halves the colour intensity.
             PaperRenderer.materials[1].SetFloat("_Emissivemultiplier", (Illumination) ? (IsPatternActive) ? IlluminationTargetMax : IlluminationTargetMin : 0);
-            PaperRenderer.materials[1].SetFloat("_Colorintensity", (Illumination) ? 0.5f : 1);
+            PaperRenderer.materials[1].SetFloat("_Colorintensity", (Illumination && IsPatternActive) ? 0.5f : 1);
         }
     }
 }

@@ -161,6 +161,11 @@ namespace Quadanor.Riddlord.Interactions
             
         }
 
+        private void OnDestroy()
+        {
+            CircularRotationSnapping.Turn -= ShiftOccupiedSlots;
+        }
+
         /// <summary>
         /// Gives each start rune a snap angle 30 degrees below the previous one, wrapping
         /// non-positive values by adding 360; for example a base angle of 0 gives 0, then 330, 300.
@@ -386,7 +391,7 @@ namespace Quadanor.Riddlord.Interactions
             CapsOnPuzzle.transform.localPosition = new Vector3(0.0f, -0.05f, 0.0f);
             foreach(var R in LogicalRunes)
             {
-                LogicalRunes[randIndex].myCollider.gameObject.GetComponent<Riddlord.EventSystems.TapsEvents>().enabled = false;
+                R.myCollider.gameObject.GetComponent<Riddlord.EventSystems.TapsEvents>().enabled = false;
             }
 
             SetDescriptionOfCapInPopUP(_index);
