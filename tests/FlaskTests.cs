@@ -33,6 +33,15 @@ namespace Game.Tests
                 dial.SnappingCurve = AnimationCurve.Linear(0f, 0f, 1f, 1f);
                 flask.Locks.Add(dial);
             }
+            // With seven steps of 51.43 degrees, turning back from position 5 ends at 359.99997.
+            var odd = Inactive("Dial7", root.transform).AddComponent<FlaskLockBehaviour>();
+            odd.RotationSteps = 7;
+            odd.ParallelCheck = root.transform;
+            odd.OnChangedPosition = new UnityEvent();
+            odd.SnappingCurve = AnimationCurve.Linear(0f, 0f, 1f, 1f);
+            odd.gameObject.SetActive(true);
+            flask.Locks.Add(odd);
+            Random.InitState(0);
             root.SetActive(true);
             Engine.Frame();
             Assert.Null(flask.FinalStateClip.LastSampledObject);
@@ -56,6 +65,7 @@ namespace Game.Tests
                     Assert.False(flask.Solved);
                     Drag(dial, -6f);
                 }
+            Assert.Equal(5f, odd.Position);
             Assert.True(flask.Solved);
             Drag(first, 6f);
             Assert.Equal(0f, first.transform.localEulerAngles.z, 2);

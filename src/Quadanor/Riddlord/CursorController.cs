@@ -93,7 +93,7 @@ namespace Quadanor.Riddlord
                 else
                     IsAnyButtonPressed = false;
 
-                ScreenPoint = Camera.ViewportToScreenPoint(Input.mousePosition);
+                ScreenPoint = Input.mousePosition;
 
                 // Converts the mouse position into ParentTransform's local space and places the
                 // drawn cursor there.

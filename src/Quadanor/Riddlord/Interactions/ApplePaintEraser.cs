@@ -154,8 +154,8 @@ namespace Quadanor.Riddlord.Interactions
 
         void DrawOnTexture(int UVx, int UVy)
         {
-            // Near the lower or left edge, the brush is shifted so that its rows start inside the
-            // mask.
+            // Near the lower or left edge, the brush rows and columns that fall outside the mask
+            // are skipped.
             var offsetH = m_brushTexHalfHeight > UVy
                 ? m_brushTexHalfHeight - UVy
                 : 0;
@@ -171,17 +171,16 @@ namespace Quadanor.Riddlord.Interactions
 
             Color pixel;
 
-            for (int i = offsetW; i < m_brushTexWidth + offsetW; ++i)
+            for (int i = offsetH; i < m_brushTexHeight; ++i)
             {
-                for (int j = offsetH; j < m_brushTexHeight + offsetH; ++j)
+                for (int j = offsetW; j < m_brushTexWidth; ++j)
                 {
-                    // Rows and columns are passed as j and i here, which matches only for square
-                    // brushes.
+                    // Columns are j and rows are i.
                     pixel = BrushTexture.GetPixel(j, i);
   
                     // Only dark brush pixels, with brightness under 0.3, erase.
                     if (GetBrightness(pixel) < 0.3f)
-                        MaskTexture.SetPixel(x + j, y + i, Color.black);
+                        MaskTexture.SetPixel(x + j - offsetW, y + i - offsetH, Color.black);
                 }
             }
 

@@ -156,9 +156,9 @@ namespace Quadanor.Riddlord.Interactions
         private void CheckPosition()
         {
             // SnapAngle adds and subtracts steps without wrapping, so both sides are reduced
-            // modulo 360. The int casts drop fractions, which matters when the step does not
+            // modulo 360. Rounding keeps float drift off, which matters when the step does not
             // divide 360 evenly, e.g. 7 steps of 51.43.
-            IsInCorrectPosition = Quadanor.Core.Mathl.Mod((int)CorrectAngle, 360) == Quadanor.Core.Mathl.Mod((int)SnapAngle, 360);
+            IsInCorrectPosition = Quadanor.Core.Mathl.Mod(Mathf.RoundToInt(CorrectAngle), 360) == Quadanor.Core.Mathl.Mod(Mathf.RoundToInt(SnapAngle), 360);
         }
     }
 

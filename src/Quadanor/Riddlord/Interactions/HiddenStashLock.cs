@@ -128,17 +128,18 @@ namespace Quadanor.Riddlord.Interactions
                 {
                     InputDirection = direction;
                     CodeIndex++;
-                    // Turning past the last digit restarts the entry, and Reset already counts
-                    // this notch.
+                    // Turning past the last digit restarts the entry; this notch is counted
+                    // once, below.
                     if (CodeIndex > InputCode.Length - 1)
+                    {
                         Reset();
+                        InputCode[CodeIndex] = 0;
+                    }
                 }
 
                 CurrentPositionIndex -= (int)direction;
 
 
-                // After a Reset this adds one more to the 1 Reset set, so a new first digit starts
-                // at 2 counts.
                 InputCode[CodeIndex]++;
 
                 // Fails when an earlier digit differs or the current digit has too many notches;
