@@ -143,6 +143,22 @@ namespace Game.Tests
             AssetBundleManager.GetAssetBundle("missing", 1, (name, bundle) => got.Add(bundle));
             Assert.True(Pump(() => got.Count == 4));
             Assert.Null(got[3]);
+
+            Serve("deck", Zip("Card.txt", "ace"));
+            AssetBundleManager.GetAssetBundle("deck", 1, (name, bundle) => got.Add(bundle));
+            AssetBundleManager.GetAssetBundle("deck", 1, (name, bundle) => got.Add(bundle));
+            Assert.True(Pump(() => got.Count == 6));
+            Assert.NotNull(got[4]);
+            Assert.Same(got[4], got[5]);
+            Assert.Equal(4, m_requests);
+
+            AssetBundleManager.GetAssetBundle("late", 1, (name, bundle) =>
+            {
+                Serve("late", Zip("Card.txt", "ace"));
+                AssetBundleManager.GetAssetBundle("late", 1, (n, b) => got.Add(b));
+            });
+            Assert.True(Pump(() => got.Count == 7));
+            Assert.NotNull(got[6]);
         }
 
         [Fact]
@@ -242,6 +258,11 @@ namespace Game.Tests
             Pump(() => false, 50);
 
             Assert.Equal(new[] { "a AppDataResponse", "b AppDataResponse", "greeting.txt: Grüße ✓" }, calls.OrderBy(c => c, StringComparer.Ordinal));
+
+            ApiWrapper.RequestAppData(r => ApiWrapper.RequestAppData(r2 => calls.Add("retry")));
+            ApiWrapper.RequestAppData(r => calls.Add("c"));
+            Assert.True(Pump(() => calls.Count == 5));
+            Assert.Equal(new[] { "c", "retry" }, calls.Skip(3));
         }
 
         [Fact]

@@ -121,6 +121,11 @@ namespace Quadanor.Core.Bridge
                
             }
 
+            if (webRequest != null)
+            {
+                webRequest.Dispose();
+            }
+
             // Version and CRC are handed to Unity's bundle cache. A CRC of 0 skips the integrity
             // check.
             webRequest = UnityWebRequest.GetAssetBundle(Url, Version,CRC);

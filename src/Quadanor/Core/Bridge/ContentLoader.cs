@@ -98,6 +98,10 @@ namespace Quadanor.Core.Bridge {
 
         public void DownloadAsset(string Url)
         {
+            if (webRequest != null)
+            {
+                webRequest.Dispose();
+            }
             webRequest = UnityWebRequest.GetAssetBundle(Url);
         }
 
@@ -110,11 +114,19 @@ namespace Quadanor.Core.Bridge {
             bool isText = false;
             if (typeof(T) == typeof(Texture2D))
             {
+                if (webRequest != null)
+                {
+                    webRequest.Dispose();
+                }
                 webRequest = UnityWebRequestTexture.GetTexture(Url);
                 isText = true;
             }
             else if (typeof(T) == typeof(AudioClip))
             {
+                if (webRequest != null)
+                {
+                    webRequest.Dispose();
+                }
                 webRequest =UnityWebRequestMultimedia.GetAudioClip(Url, audioType);
                 isText = true;
             }

@@ -87,6 +87,10 @@ namespace Quadanor.Core.Bridge
 
         public void DownloadAsset(string Url, int Version)
         {
+            if (webRequest != null)
+            {
+                webRequest.Dispose();
+            }
             // A CRC of 0 skips the checksum check.
             webRequest = UnityWebRequest.GetAssetBundle(Url, version: (uint)Version, crc: 0);
         }
@@ -101,12 +105,20 @@ namespace Quadanor.Core.Bridge
 
             if (typeof(T) == typeof(Texture2D))
             {
+                if (webRequest != null)
+                {
+                    webRequest.Dispose();
+                }
                 webRequest = UnityWebRequestTexture.GetTexture(Url);
                 done = true;
             }
             else if (typeof(T) == typeof(AudioClip))
             {
                 done = true;
+                if (webRequest != null)
+                {
+                    webRequest.Dispose();
+                }
                 webRequest = UnityWebRequestMultimedia.GetAudioClip(Url, audioType);
             }
             return done;

@@ -81,10 +81,11 @@ namespace Quadanor.Core.WebServices
 
 				if (list != null)
 				{
-					// Callbacks must not add or remove callbacks of the same type, since the list
-					// is being enumerated.
-					foreach (Action<BaseResponse> item in list)
+					// Each callback is removed before it runs, from a copy of the list, so a callback
+					// may request again; the callbacks it adds wait for the next response.
+					foreach (Action<BaseResponse> item in list.ToArray())
 					{
+						list.Remove(item);
 						item(response);
 					}
 				}
@@ -106,10 +107,8 @@ namespace Quadanor.Core.WebServices
 			Debug.Log("Response" + response);
 			AppDataResponse obj = JsonUtility.FromJson<AppDataResponse>(response);
 
-			// The response is delivered before the list is cleared, so each callback runs once per
-			// response.
+			// Each callback registered when the response arrives runs once.
 			InvokeCallbacks(obj);
-			RemoveCallbacks(obj);
 		}
 	}
 }

@@ -40,19 +40,20 @@ namespace Quadanor.Core.WebServices
                 Debug.LogWarning("AssetBundle is not going to be cached because version is less than 1");
             }
 
-            // The key joins name and version with no separator, e.g. "a"+12 and "a1"+2 both give
-            // "a12".
-            string key = name + version.ToString();
+            string key = name + "_" + version.ToString();
 
             // A cached bundle is returned synchronously, inside this call.
             if (m_assetBundleReferences.ContainsKey(key))
             {
                 callback(name, m_assetBundleReferences[key].AssetBundle);
             }
+            else if (m_activeDownloads.ContainsKey(key))
+            {
+                // The bundle is already downloading: the callback waits for that download.
+                m_activeDownloads[key] += callback;
+            }
             else
             {
-                // Dictionary.Add throws if the same key is already downloading, so concurrent
-                // requests for one bundle are not allowed.
                 m_activeDownloads.Add(key, callback);
 
                 // Negative versions are cast to a large unsigned number here.
@@ -79,19 +80,21 @@ namespace Quadanor.Core.WebServices
 
                 if (m_activeDownloads.ContainsKey(request.Key))
                 {
-                    // The callback runs before its entry is removed; a new request for the same
-                    // key from inside the callback would throw on Add.
-                    m_activeDownloads[request.Key](request.Name, assetBundle);
+                    // The entry is removed before the callbacks run, so they may request the
+                    // bundle again.
+                    Action<string, AssetBundle> callback = m_activeDownloads[request.Key];
                     m_activeDownloads.Remove(request.Key);
+                    callback(request.Name, assetBundle);
                 }
             }
             else
             {
-                // On failure nothing is cached and the waiting caller gets a null bundle.
+                // On failure nothing is cached and the waiting callers get a null bundle.
                 if (m_activeDownloads.ContainsKey(request.Key))
                 {
-                    m_activeDownloads[request.Key](request.Name, null);
+                    Action<string, AssetBundle> callback = m_activeDownloads[request.Key];
                     m_activeDownloads.Remove(request.Key);
+                    callback(request.Name, null);
                 }
             }
         }
@@ -107,7 +110,7 @@ namespace Quadanor.Core.WebServices
         {
             // Builds the same key as GetAssetBundle, so the version must match the one used to
             // load the bundle.
-            string key = name + version.ToString();
+            string key = name + "_" + version.ToString();
 
             AssetBundleReference reference;
             if (m_assetBundleReferences.TryGetValue(key, out reference))
