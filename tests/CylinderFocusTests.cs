@@ -113,11 +113,14 @@ namespace Game.Tests
             int solved = 0;
             solver.OnSolved.AddListener(() => solved++);
             var piece = cells[1, 0];
+            int sounds = 0;
+            (piece.PlayRotationSound = new UnityEvent()).AddListener(() => sounds++);
 
             Drag(solver, piece, new Vector2(3f, 0f));
             Assert.Equal(0, solver.GetColumn(piece));
             Drag(solver, piece, new Vector2(3f, 0f), new Vector2(3f, 1f));
             Assert.Equal(3, solver.GetColumn(piece));
+            Assert.Equal(1, sounds);
             Assert.Equal(1.5f, piece.transform.localPosition.y, 3);
             foreach (int row in new[] { 2, 0, 1 })
             {

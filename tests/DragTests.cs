@@ -93,6 +93,48 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void DisallowedCompletionReturnsOnceWhileTheDragGoesOn()
+        {
+            var go = Inactive("Lid");
+            Animated(go);
+            var drag = go.AddComponent<LinearDrag>();
+            drag.DragFrom = go.transform;
+            drag.DragTo = new GameObject("To").transform;
+            drag.DragTo.position = new Vector3(1, 0, 10);
+            drag.OnStopSound = new UnityEvent();
+            drag.CompleteAllowed = false;
+            drag.AnimationSpeed = 15;
+            go.SetActive(true);
+            Engine.Frame();
+
+            for (int i = 0; i < 3; i++)
+                Drag(drag, ExecuteEvents.dragHandler, default, new Vector2(10, 0));
+            Assert.Equal((0.5f * 0.9375f * 0.9375f + 0.25f) * 0.9375f, drag.AnimationTime, 4);
+            Drag(drag, ExecuteEvents.endDragHandler, default);
+            Assert.True(Engine.RunUntil(() => drag.AnimationTime == 0 && !drag.AutoCompleteActive));
+            Assert.Equal(0, m_interactions);
+        }
+
+        [Fact]
+        public void InertiaCarriesOnWithoutAnAnimationHandler()
+        {
+            new GameObject("CameraMain").AddComponent<Camera>();
+            var go = Inactive("Wheel");
+            go.transform.position = new Vector3(0, 0, 10);
+            var drag = go.AddComponent<CircularDrag>();
+            drag.EnableInertia = true;
+            drag.VelocityScale = 5;
+            go.SetActive(true);
+            Engine.Frame();
+
+            Drag(drag, ExecuteEvents.beginDragHandler, new Vector2(1060, 540));
+            Drag(drag, ExecuteEvents.dragHandler, new Vector2(960, 440));
+            Drag(drag, ExecuteEvents.endDragHandler, new Vector2(960, 440));
+            Assert.True(Engine.RunUntil(() => drag.AnimationTime == 1f, 600));
+            Assert.DoesNotContain(Debug.Messages, m => m.type == LogType.Exception);
+        }
+
+        [Fact]
         public void CacheDoorsStayWithinTheirLimitsAndPushEachOther()
         {
             var left = Inactive("Left").AddComponent<CacheDoorBehaviour>();

@@ -57,6 +57,12 @@ namespace Game.Tests
             Assert.Equal(2, singles);
             Assert.Equal(1, doubles);
             Send(cap, ExecuteEvents.pointerClickHandler);
+            Engine.RunFor(0.1f);
+            Send(cap, ExecuteEvents.pointerClickHandler);
+            Engine.RunFor(0.5f);
+            Assert.Equal(2, singles);
+            Assert.Equal(2, doubles);
+            Send(cap, ExecuteEvents.pointerClickHandler);
             Send(board, ExecuteEvents.beginDragHandler);
             Send(cap, ExecuteEvents.pointerClickHandler);
             Send(board, ExecuteEvents.endDragHandler);

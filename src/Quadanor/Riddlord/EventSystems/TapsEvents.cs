@@ -9,7 +9,7 @@ namespace Quadanor.Riddlord.EventSystems
 
 	/// <summary>
 	/// Defers each tap by 0.2 s, then fires the single tap event, or the double tap one only when
-	/// no single tap targets are set.
+	/// no single tap targets are set; a second tap within 0.2 s fires the double tap event instead.
 	/// </summary>
 	public class TapsEvents : MonoBehaviour, IPointerClickHandler
 	{
@@ -42,10 +42,21 @@ namespace Quadanor.Riddlord.EventSystems
             if (EventTriggerExtended.IsDragHappened)
             {
                 CancelInvoke("Tap");
+                m_doubleTapInitialized = false;
                 return;
             }
 
-            // Each click queues another call, so quick taps can fire more than once.
+            // A second tap within the window replaces the pending tap with a double tap, when
+            // double tap targets are set.
+            if (m_doubleTapInitialized && Time.time - m_firstTapTime < m_timeBetweenTaps && OnDoubleTap.GetPersistentEventCount() > 0)
+            {
+                CancelInvoke("Tap");
+                DoubleTap();
+                return;
+            }
+
+            m_doubleTapInitialized = true;
+            m_firstTapTime = Time.time;
             Invoke("Tap", m_timeBetweenTaps);
         }
 

@@ -59,7 +59,8 @@ namespace Quadanor.Riddlord.Interactions
 
             pointerPositionPrevious = eventData.position;
 
-            this.AnimationHandler.SetAnimationTime(AnimationTime);
+            if (this.AnimationHandler != null)
+                this.AnimationHandler.SetAnimationTime(AnimationTime);
             OnDraged();
         }
 

@@ -35,15 +35,15 @@ namespace Quadanor.Riddlord.Interactions
         {
             // Drags are ignored while a turn animates, so grid moves never overlap.
             if (CylinderFocusStageTwoSolver.Instance.IsInTransition || CylinderFocusStageTwoSolver.Instance.IsSolved) return;
-            
-            if (PlayRotationSound != null)
-            {
-                PlayRotationSound.Invoke();
-            }
 
             Drag += eventData.delta;
             if (Drag.magnitude > m_dragThreshold)
             {
+                if (PlayRotationSound != null)
+                {
+                    PlayRotationSound.Invoke();
+                }
+
                 // The dominant drag axis picks the move: horizontal flips the row, vertical shifts
                 // the column in the direction of the y sign.
                 if (Mathf.Abs(Drag.x) > Mathf.Abs(Drag.y))

@@ -97,7 +97,8 @@ namespace Quadanor.Riddlord.Interactions
                 // Damps toward whichever end the speed points at, and the top speed is capped at
                 // the current speed.
                 AnimationTime = Mathf.Clamp(Mathf.SmoothDamp(AnimationTime, InertiaVelocity > 0f ? 1f : 0f, ref InertiaVelocity, SmoothTime, Mathf.Abs(InertiaVelocity), Time.deltaTime), 0f, 1f);
-                this.AnimationHandler.SetAnimationTime(AnimationTime);
+                if (this.AnimationHandler != null)
+                    this.AnimationHandler.SetAnimationTime(AnimationTime);
             }
 
             Sound();            
@@ -126,7 +127,7 @@ namespace Quadanor.Riddlord.Interactions
                         isPlayed = true;
                     }
                 }
-                else if (AnimationTime > SoundTo)
+                else if (AnimationTime > SoundTo && isPlayed)
                 {
                     isPlayed = false;
                     OnStopSound.Invoke();

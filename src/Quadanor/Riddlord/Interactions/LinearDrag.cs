@@ -93,11 +93,12 @@ namespace Quadanor.Riddlord.Interactions
 
             // When completing is disallowed, crossing the threshold starts a return to 0 that
             // dragging cannot interrupt.
-            if (!CompleteAllowed && AnimationTime >= AutoCompleteThreshold)
+            if (!CompleteAllowed && AnimationTime >= AutoCompleteThreshold && !AutoCompleteActive)
             {
                 AutoCompleteCoroutineField = StartCoroutine(AutoCompleteCoroutine(0, false));
             }
-            AnimationHandler.SetAnimationTime(AnimationTime);
+            if (AnimationHandler != null)
+                AnimationHandler.SetAnimationTime(AnimationTime);
             OnDraged();
         }
 
@@ -142,7 +143,8 @@ namespace Quadanor.Riddlord.Interactions
             while (AnimationTime != target)
             {
                 AnimationTime = RoundLerp(Mathf.Lerp(AnimationTime, target, Time.deltaTime * startAnimationTime * 1.5f * AutoCompleteSpeed), target);
-                AnimationHandler.SetAnimationTime(AnimationTime);
+                if (AnimationHandler != null)
+                    AnimationHandler.SetAnimationTime(AnimationTime);
                 yield return null;
             }
             AutoCompleteActive = false;
