@@ -53,7 +53,7 @@ public class AchievementWatcher : MonoBehaviour
     /// </summary>
     public void Init()
     {
-        Quadanor.Core.Singleton<TransitionManager>.Instance.OnSceneLoadedEvent.AddListener(
+        Singleton<TransitionManager>.Instance.OnSceneLoadedEvent.AddListener(
             (TransitionManager.Scenes scene) =>
             {
                 if (_holder != null)
@@ -167,9 +167,9 @@ public class AchievementWatcher : MonoBehaviour
             if (_sceneDatas == null || _sceneDatas.Count == 0)
             {
                 _sceneDatas = new List<SceneData>();
-                AddScene(Quadanor.Riddlord.Managers.TransitionManager.Scenes.Location_01);
-                AddScene(Quadanor.Riddlord.Managers.TransitionManager.Scenes.Location_02);
-                AddScene(Quadanor.Riddlord.Managers.TransitionManager.Scenes.Location_03);
+                AddScene(TransitionManager.Scenes.Location_01);
+                AddScene(TransitionManager.Scenes.Location_02);
+                AddScene(TransitionManager.Scenes.Location_03);
             }
         }
 
@@ -266,8 +266,8 @@ public class AchievementWatcher : MonoBehaviour
                     achievements.Add(Achievements.COMPLETE_GAME_IN_ONE_HOUR);
 
                 // True only when no location recorded a hint.
-                bool usedHelp = _sceneDatas.All((data) => !data.HelpUsed);
-                if (usedHelp)
+                bool noHelpUsed = _sceneDatas.All((data) => !data.HelpUsed);
+                if (noHelpUsed)
                     achievements.Add(Achievements.COMPLETE_GAME_WITHOUT_HINTS);
             }
 

@@ -12,8 +12,7 @@ public class BlackStripIPhoneX : MonoBehaviour
         }
         foreach (GameObject Stripe in Stripes)
         {
-            bool iPhoneX = IsIPhoneX();
-            Stripe.SetActive(iPhoneX);
+            Stripe.SetActive(IsIPhoneX());
         }
     }
 

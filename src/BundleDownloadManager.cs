@@ -7,7 +7,7 @@ public class BundleDownloadManager : MonoBehaviour
 {
     private string urlAssetBundle;
     private bool isDone;
-    private bool isDownloaded;
+    private bool isDownloadStarted;
 
     Quadanor.Core.Bridge.Bridge bridge = new Quadanor.Core.Bridge.Bridge();
 
@@ -46,14 +46,14 @@ public class BundleDownloadManager : MonoBehaviour
     }
 
     /// <summary>
-    /// isDownloaded stops a second coroutine from starting. GetAsset clears the flag, which allows
+    /// isDownloadStarted stops a second coroutine from starting. GetAsset clears the flag, which allows
     /// a fresh download afterwards.
     /// </summary>
     public void StartDownload()
     {
-        if (!isDownloaded)
+        if (!isDownloadStarted)
         {
-            isDownloaded = true;
+            isDownloadStarted = true;
             StartCoroutine(Download());
         }
     }
@@ -62,7 +62,7 @@ public class BundleDownloadManager : MonoBehaviour
     public T GetAsset<T>(string ObjectName) where T : UnityEngine.Object
     {
 
-        isDownloaded = false;
+        isDownloadStarted = false;
         isDone = false;
         return bridge.GetAsset<T>(ObjectName);
     }

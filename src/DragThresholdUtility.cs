@@ -9,8 +9,8 @@ public class DragThresholdUtility : MonoBehaviour
 
         // Scales the threshold by screen dpi over 160, never below the default: 10 px at 480 dpi
         // becomes 30.
-        int x = Mathf.Max(DefaultThreshold, (int)(DefaultThreshold * Screen.dpi / 160f));
+        int threshold = Mathf.Max(DefaultThreshold, (int)(DefaultThreshold * Screen.dpi / 160f));
 
-        EventSystem.current.pixelDragThreshold = x;
+        EventSystem.current.pixelDragThreshold = threshold;
     }
 }

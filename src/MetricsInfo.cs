@@ -72,9 +72,7 @@ public class MetricsInfo : MonoBehaviour
         style.normal.textColor = FontColor;
         style.font = Font;
 
-        TimeSpan time = TimeSpan.FromSeconds(Time.time);
-        string text = DevText;
-        GUI.Label(GetRect(AnchorTime), text, style);
+        GUI.Label(GetRect(AnchorTime), DevText, style);
     }
 
     Rect GetRect(TextAnchor anchor)

@@ -21,8 +21,8 @@ namespace Quadanor.Core
 			{
 				// The OS version is read from the first two characters after the first dash, e.g.
 				// "...-21..." gives 21.
-				string[] s = operatingSystem.Split('-');
-				osVersion = System.Convert.ToInt16(s[1].Substring(0, 2));
+				string[] parts = operatingSystem.Split('-');
+				osVersion = System.Convert.ToInt16(parts[1].Substring(0, 2));
 			}
 			catch
 			{

@@ -32,7 +32,7 @@ namespace Quadanor.Core.Audio
 
 
         private bool prevIsPlaying;
-        private float prevSoundVolume;
+        private float prevMusicVolume;
 
         
 
@@ -86,7 +86,7 @@ namespace Quadanor.Core.Audio
             // A voice cut off while playing gives the music its saved volume back.
             if (Type == SoundType.Voice && prevIsPlaying)
             {
-                AudioSettings.GetInstance().MusicVolume = prevSoundVolume;
+                AudioSettings.GetInstance().MusicVolume = prevMusicVolume;
                 prevIsPlaying = false;
             }
         }
@@ -116,12 +116,12 @@ namespace Quadanor.Core.Audio
                     if (AudioSource.isPlaying)
                     {
 
-                        prevSoundVolume = AudioSettings.GetInstance().MusicVolume;
+                        prevMusicVolume = AudioSettings.GetInstance().MusicVolume;
                         AudioSettings.GetInstance().MusicVolume = AudioSettings.GetInstance().MusicVolume * 0.3f;
                     }
                     else
                     {
-                        AudioSettings.GetInstance().MusicVolume = prevSoundVolume;
+                        AudioSettings.GetInstance().MusicVolume = prevMusicVolume;
                     }
                 }
 

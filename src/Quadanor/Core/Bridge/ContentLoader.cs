@@ -111,7 +111,7 @@ namespace Quadanor.Core.Bridge {
         /// </summary>
         public bool DownloadComponent<T>(string Url)
         {
-            bool isText = false;
+            bool requestCreated = false;
             if (typeof(T) == typeof(Texture2D))
             {
                 if (webRequest != null)
@@ -119,7 +119,7 @@ namespace Quadanor.Core.Bridge {
                     webRequest.Dispose();
                 }
                 webRequest = UnityWebRequestTexture.GetTexture(Url);
-                isText = true;
+                requestCreated = true;
             }
             else if (typeof(T) == typeof(AudioClip))
             {
@@ -128,10 +128,10 @@ namespace Quadanor.Core.Bridge {
                     webRequest.Dispose();
                 }
                 webRequest =UnityWebRequestMultimedia.GetAudioClip(Url, audioType);
-                isText = true;
+                requestCreated = true;
             }
 
-            return isText;
+            return requestCreated;
         }
 
     }

@@ -101,7 +101,7 @@ namespace Quadanor.Core.Bridge
         /// </summary>
         public bool DownloadComponent<T>(string Url)
         {
-            bool done = false;
+            bool requestCreated = false;
 
             if (typeof(T) == typeof(Texture2D))
             {
@@ -110,18 +110,18 @@ namespace Quadanor.Core.Bridge
                     webRequest.Dispose();
                 }
                 webRequest = UnityWebRequestTexture.GetTexture(Url);
-                done = true;
+                requestCreated = true;
             }
             else if (typeof(T) == typeof(AudioClip))
             {
-                done = true;
+                requestCreated = true;
                 if (webRequest != null)
                 {
                     webRequest.Dispose();
                 }
                 webRequest = UnityWebRequestMultimedia.GetAudioClip(Url, audioType);
             }
-            return done;
+            return requestCreated;
         }
     }
 }

@@ -57,17 +57,17 @@ namespace Quadanor.Core.BundleBuilder
                 case "quadanor.riddlord.demo.test":
                     // Every ScriptableObject in this bundle is cast to WebEnvironment, so an
                     // object of any other type throws here.
-                    Object[] ob = assetBundle.LoadAllAssets(typeof(ScriptableObject));
-                    for(int i = 0; i < ob.Length; i++)
+                    Object[] scriptableObjects = assetBundle.LoadAllAssets(typeof(ScriptableObject));
+                    for(int i = 0; i < scriptableObjects.Length; i++)
                     {
-                        WebEnvironment test = (WebEnvironment)ob[i];
+                        WebEnvironment test = (WebEnvironment)scriptableObjects[i];
                         Debug.Log("Test scriptable: " + test.GetActiveHostUrl(WebEnvironment.Host.CDN));
                     }
                     // Each text asset is logged as its raw contents.
-                    Object[] ob2 = assetBundle.LoadAllAssets(typeof(TextAsset));
-                    for(int i = 0; i < ob2.Length; i++)
+                    Object[] textAssets = assetBundle.LoadAllAssets(typeof(TextAsset));
+                    for(int i = 0; i < textAssets.Length; i++)
                     {
-                        Debug.Log("Test Json: " + ((TextAsset)ob2[i]).text);
+                        Debug.Log("Test Json: " + ((TextAsset)textAssets[i]).text);
                     }
                     break;
             }

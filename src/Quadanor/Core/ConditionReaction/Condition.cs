@@ -108,33 +108,33 @@ namespace Quadanor.Core.ConditionReaction
             AllConditions sceneAsset = Instance;
 			AllConditions sharedAsset = InstanceOriginal;
 			// A missing asset has only logged its warning; its list is left out.
-            Condition[] conditionsOriginal = sceneAsset ? sceneAsset.conditions : null;
-			Condition[] conditionsOriginalBase = sharedAsset ? sharedAsset.conditions : null;
+            Condition[] sceneConditions = sceneAsset ? sceneAsset.conditions : null;
+			Condition[] sharedConditions = sharedAsset ? sharedAsset.conditions : null;
 
 
 			Condition targetCondition = null;
 
 			// The whole list is skipped when its first entry is null.
-			if (conditionsOriginal != null && conditionsOriginal.Length > 0 && conditionsOriginal[0] != null)
+			if (sceneConditions != null && sceneConditions.Length > 0 && sceneConditions[0] != null)
 			{
-				for (int i = 0; i < conditionsOriginal.Length; i++)
+				for (int i = 0; i < sceneConditions.Length; i++)
 				{
-					if (conditionsOriginal[i].hash == requiredCondition.hash)
+					if (sceneConditions[i].hash == requiredCondition.hash)
 					{
-						targetCondition = conditionsOriginal[i];
+						targetCondition = sceneConditions[i];
 					}
 				}
 			}
 
 			// The shared list is searched after the scene list, so a match here wins. Within one
 			// list, the last entry with the same hash wins.
-			if (conditionsOriginalBase != null && conditionsOriginalBase.Length > 0 && conditionsOriginalBase[0] != null)
+			if (sharedConditions != null && sharedConditions.Length > 0 && sharedConditions[0] != null)
 			{
-				for (int i = 0; i < conditionsOriginalBase.Length; i++)
+				for (int i = 0; i < sharedConditions.Length; i++)
 				{
-					if (conditionsOriginalBase[i].hash == requiredCondition.hash)
+					if (sharedConditions[i].hash == requiredCondition.hash)
 					{
-						targetCondition = conditionsOriginalBase[i];
+						targetCondition = sharedConditions[i];
 					}
 				}
 			}

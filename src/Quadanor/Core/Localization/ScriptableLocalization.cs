@@ -18,8 +18,6 @@ namespace Quadanor.Core.Localization
 			allLanguage = new metaLanguage[localizationLanguages.Length];
 			for (int i = 0; i < localizationLanguages.Length; i++)
 			{
-				// Split on '_' keeps only the piece after the first underscore, so text containing
-				// '_' is cut there.
 				allLanguage[i] = JsonUtility.FromJson<metaLanguage>(localizationLanguages[i]);
 			}
 
@@ -32,6 +30,8 @@ namespace Quadanor.Core.Localization
 			//берем нужный язык
 			int CurrentLanguage = LanguageSettings.GetInstance().GetLangugeID();
 			//берем строку с ID
+			// Split on '_' keeps only the piece after the first underscore, so text containing
+			// '_' is cut there.
 			string[] CurrentLanguageString = allLanguage[CurrentLanguage].line[ID].Split('_');
 			//отсекаем ID строки
 			if (CurrentLanguageString[1] == "none")

@@ -117,10 +117,10 @@ namespace Quadanor.Core.Saver
         {
             ReactStack.Clear();
         }
-        public void ApplyReact(Interactable[] interactable,int Count)
+        public void ApplyReact(Interactable[] interactable,int index)
         {
-            // Count is an index and must be within the stack.
-            ReactStack[Count].Apply(interactable);
+            // index must be within the stack.
+            ReactStack[index].Apply(interactable);
         }
         //Накатить все реакции
         public System.Collections.IEnumerator ApplyAllWhileLoading(Interactable[] interactables)
@@ -205,7 +205,6 @@ namespace Quadanor.Core.Saver
 		{
 			// Returns an empty string when no profile or no file exists.
 			Profile profile = ProfilesManager.GetCurrentUser();
-			string result = string.Empty;
 			if (profile != null)
 			{
 				return MetaSerializer.GetJson(profile.UserID + "PlayerReact/" + SceneName, "PlayerReactions");

@@ -174,12 +174,7 @@ namespace Quadanor.Core.User
 				}
 			}
 
-			if (currentUser != null)
-			{
-				return currentUser;
-			}
-
-			return null;
+			return currentUser;
 		}
 
 		/// <summary>

@@ -61,7 +61,7 @@ namespace Quadanor.Core.WebServices
 		/// <summary>
 		/// Only the type T is used; the argument value is ignored.
 		/// </summary>
-		private static void RemoveCallbacks<T>(T genericType) where T : BaseResponse
+		private static void RemoveCallbacks<T>(T response) where T : BaseResponse
 		{
 			Type type = typeof(T);
 
@@ -105,10 +105,10 @@ namespace Quadanor.Core.WebServices
 		private static void OnAppDataRequestComplete(string response)
 		{
 			Debug.Log("Response" + response);
-			AppDataResponse obj = JsonUtility.FromJson<AppDataResponse>(response);
+			AppDataResponse appData = JsonUtility.FromJson<AppDataResponse>(response);
 
 			// Each callback registered when the response arrives runs once.
-			InvokeCallbacks(obj);
+			InvokeCallbacks(appData);
 		}
 	}
 }

@@ -70,7 +70,7 @@ namespace Quadanor.Core.WebServices
         {
             if (request.Status == AssetRequestStatus.Success)
             {
-                AssetBundle assetBundle = ((DownloadHandlerAssetBundle)(request.ResultData)).assetBundle;
+                AssetBundle assetBundle = ((DownloadHandlerAssetBundle)request.ResultData).assetBundle;
 
                 // An existing entry is kept and the newly loaded bundle is not stored.
                 if (!m_assetBundleReferences.ContainsKey(request.Key))
