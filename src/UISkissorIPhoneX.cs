@@ -8,8 +8,7 @@ public class UISkissorIPhoneX : MonoBehaviour
 
     void Start ()
     {
-        bool iPhoneX = BlackStripIPhoneX.IsIPhoneX();
-        if (iPhoneX)
+        if (BlackStripIPhoneX.IsIPhoneX())
         {
             if (ApplyLeftPassing)
             {

@@ -17,13 +17,9 @@ namespace Quadanor.Riddlord.Interactions
         public float MaxRotation;
         public DoorSide Side;
         public float Speed = 1f;
-        /// <summary>
-        /// BEGIN add sounds
-        /// </summary>
         public UnityEvent PlaySoundSlide;
         public UnityEvent StopSoundSlide;
         private bool m_PlaySound;        
-       //END add sounds
 
         void Awake()
         {

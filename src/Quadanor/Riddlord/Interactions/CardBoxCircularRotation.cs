@@ -88,15 +88,15 @@ namespace Quadanor.Riddlord.Interactions
             if (Snapping) return;
             if (BlockInputGlobal) return;
             if (m_circleSolved) return;
-            Vector2 fromScreen = (Vector2)Camera.WorldToScreenPoint(m_transform.position);
+            Vector2 originScreenPosition = Camera.WorldToScreenPoint(m_transform.position);
 
             // Pointer offsets from the ring's screen centre, before and after this event.
-            Vector2 a = m_pointerPositionPrevious - fromScreen;
-            Vector2 b = eventData.position - fromScreen;
-            float angle = Quadanor.Core.Mathl.GetAngle(b, a);
+            Vector2 pointerPositionPreviousLocal = m_pointerPositionPrevious - originScreenPosition;
+            Vector2 pointerPositionCurrentLocal = eventData.position - originScreenPosition;
+            float angle = Quadanor.Core.Mathl.GetAngle(pointerPositionCurrentLocal, pointerPositionPreviousLocal);
             // The angle is scaled by Deg2Rad before summing, and DragThreshold is compared in that
             // scaled unit.
-            Drag += Mathf.Sign((float)Direction ) * angle * Mathf.Deg2Rad;
+            Drag += Mathf.Sign(Direction) * angle * Mathf.Deg2Rad;
             if (Mathf.Abs(Drag) > DragThreshold)
             {
                 OnPlaySound.Invoke();

@@ -47,7 +47,7 @@ namespace Quadanor.Riddlord.Interactions
             var originScreenPosition = (Vector2)MainCamera.WorldToScreenPoint(m_transform.position);
             var pointerPositionPreviousLocal = pointerPositionPrevious - originScreenPosition;
             var pointerPositionCurrentLocal = eventData.position - originScreenPosition;
-			var angle = Mathf.Sign((float)Direction) * Mathl.GetAngle(pointerPositionCurrentLocal, pointerPositionPreviousLocal);
+			var angle = Mathf.Sign(Direction) * Mathl.GetAngle(pointerPositionCurrentLocal, pointerPositionPreviousLocal);
 
             // Drags that would push past either end are dropped, and the pointer position is not
             // updated for them.

@@ -109,12 +109,12 @@ namespace Quadanor.Riddlord.Interactions
                     yield return new WaitForSeconds(element.PlacementAnimation.length);
 
 
-                    Vector3 _position = element.Transform.position;
-                    Quaternion _rotation= element.Transform.rotation;
+                    Vector3 position = element.Transform.position;
+                    Quaternion rotation = element.Transform.rotation;
                     yield return null;
                     element.Transform.SetParent(baseElement.Transform, true);
-                    element.Transform.position = _position;
-                    element.Transform.rotation = _rotation;
+                    element.Transform.position = position;
+                    element.Transform.rotation = rotation;
                 }
             }
 

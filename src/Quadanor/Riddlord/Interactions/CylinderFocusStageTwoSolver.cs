@@ -154,9 +154,9 @@ namespace Quadanor.Riddlord.Interactions
             m_isRandomizing = true;
             for (int k = 0; k < steps; k++)
             {
-                int row = m_grid.GetLength(0);
-                int column = m_grid.GetLength(1);
-                Transform detailTransform = m_grid[Random.Range(0, row), Random.Range(0, column)];
+                int rows = m_grid.GetLength(0);
+                int columns = m_grid.GetLength(1);
+                Transform detailTransform = m_grid[Random.Range(0, rows), Random.Range(0, columns)];
                 CylinderFocusStageTwoDetail detail = detailTransform.GetComponent<CylinderFocusStageTwoDetail>();
 
                 int plane = Random.Range(0, 2);
@@ -273,8 +273,6 @@ namespace Quadanor.Riddlord.Interactions
             ActiveTransforms = new List<Transform>(transforms);
             DefaultParents.Clear();
             DefaultParents = transforms.Select(x => x.parent).ToList();
-
-            TargetRotation = Quaternion.identity;
 
 
             // Each vertical step is 120 degrees, a third turn that matches the three-row cycle.
@@ -447,7 +445,6 @@ namespace Quadanor.Riddlord.Interactions
                             return;
                         }
                     }
-                    else continue;
                 }
             }
 

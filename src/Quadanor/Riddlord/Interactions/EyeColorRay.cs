@@ -61,8 +61,8 @@ namespace Quadanor.Riddlord.Interactions
             // Clicking the selected ray again deselects it and undoes the 1.2 scale.
             if (solver.CurrentRay == this)
             {
-                var transform = solver.CurrentRay.transform.parent;
-                transform.localScale = transform.localScale / 1.2f;
+                var rayParent = solver.CurrentRay.transform.parent;
+                rayParent.localScale = rayParent.localScale / 1.2f;
                 solver.CurrentRay = null;
             }
             else
@@ -76,15 +76,15 @@ namespace Quadanor.Riddlord.Interactions
                 // grows.
                 if (solver.CurrentRay != null)
                 {
-                    var transform = solver.CurrentRay.transform.parent;
-                    transform.localScale = transform.localScale / 1.2f;
+                    var rayParent = solver.CurrentRay.transform.parent;
+                    rayParent.localScale = rayParent.localScale / 1.2f;
                 }
 
                 solver.CurrentRay = this;
 
                 {
-                    var transform = solver.CurrentRay.transform.parent;
-                    transform.localScale = transform.localScale * 1.2f;
+                    var rayParent = solver.CurrentRay.transform.parent;
+                    rayParent.localScale = rayParent.localScale * 1.2f;
                 }
             }
         }
@@ -95,8 +95,8 @@ namespace Quadanor.Riddlord.Interactions
             // before moving.
             if (EyeColorPuzzleSolver.Instance.CurrentRay)
             {
-                var transform = EyeColorPuzzleSolver.Instance.CurrentRay.transform.parent;
-                transform.localScale = transform.localScale / 1.2f;
+                var rayParent = EyeColorPuzzleSolver.Instance.CurrentRay.transform.parent;
+                rayParent.localScale = rayParent.localScale / 1.2f;
             }
 
             EyeColorPuzzleSolver.Instance.CurrentRay = null;
@@ -112,8 +112,8 @@ namespace Quadanor.Riddlord.Interactions
         {
             if (EyeColorPuzzleSolver.Instance.CurrentRay)
             {
-                var transform = EyeColorPuzzleSolver.Instance.CurrentRay.transform.parent;
-                transform.localScale = transform.localScale / 1.2f;
+                var rayParent = EyeColorPuzzleSolver.Instance.CurrentRay.transform.parent;
+                rayParent.localScale = rayParent.localScale / 1.2f;
             }
 
             EyeColorPuzzleSolver.Instance.CurrentRay = null;

@@ -20,10 +20,10 @@ namespace Quadanor.Riddlord.Interactions
 
         protected override void Awake()
         {
-            foreach (var behaviours in Locks)
+            foreach (var lockBehaviour in Locks)
             {
                 // Subscriptions are made in Awake, so locks added later are not tracked.
-                behaviours.OnChangedPosition.AddListener(OnFlashChangedPosition);
+                lockBehaviour.OnChangedPosition.AddListener(OnFlashChangedPosition);
             }
             
         }

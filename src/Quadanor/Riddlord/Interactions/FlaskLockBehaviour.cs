@@ -89,11 +89,11 @@ namespace Quadanor.Riddlord.Interactions
 
                 // Projects this event's drag direction onto the screen images of ParallelCheck's
                 // axes. This decides whether the motion runs mostly along its up axis.
-                Vector2 m_direction = eventData.delta.normalized;
+                Vector2 dragDirection = eventData.delta.normalized;
 
-                var xDrag = Vector2.Dot(m_direction, (screenRight - screenOrigin).normalized);
-                var yDrag = Vector2.Dot(m_direction, (screenUp - screenOrigin).normalized);
-                var zDrag = Vector2.Dot(m_direction, (screenForward - screenOrigin).normalized);
+                var xDrag = Vector2.Dot(dragDirection, (screenRight - screenOrigin).normalized);
+                var yDrag = Vector2.Dot(dragDirection, (screenUp - screenOrigin).normalized);
+                var zDrag = Vector2.Dot(dragDirection, (screenForward - screenOrigin).normalized);
 
                 Vector3 dragDebug = new Vector3(xDrag, yDrag, zDrag);
                 Vector3 dragDebugAbs = new Vector3(Mathf.Abs(dragDebug.x), Mathf.Abs(dragDebug.y), Mathf.Abs(dragDebug.z));

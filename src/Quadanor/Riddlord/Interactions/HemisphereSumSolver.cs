@@ -78,17 +78,17 @@ namespace Quadanor.Riddlord.Interactions
         /// </summary>
         public HemispherePoint GetClosestPoint(Vector3 position)
         {
-            float distance = float.MaxValue;
+            float closestDistance = float.MaxValue;
             HemispherePoint point = null;
 
-            float _distance = 0;
+            float distance = 0;
             foreach (HemispherePoint p in Points)
             {
-                _distance = Vector3.Distance(position, p.Transform.position);
+                distance = Vector3.Distance(position, p.Transform.position);
 
-                if (_distance < distance)
+                if (distance < closestDistance)
                 {
-                    distance = _distance;
+                    closestDistance = distance;
                     point = p;
 
                 }
@@ -139,14 +139,14 @@ namespace Quadanor.Riddlord.Interactions
                 }
                 foreach (Transform link in nextNode.Links)
                 {
-                    HemispherePoint _link = HemisphereSumSolver.Instance.Points.FirstOrDefault(x => x.Transform == link);
+                    HemispherePoint linkedPoint = HemisphereSumSolver.Instance.Points.FirstOrDefault(x => x.Transform == link);
 
                     // The source has no parent, so a neighbour can re-enqueue it; the source is
                     // then skipped because its parent becomes set.
-                    if (_link.ParentInTree == null && _link.Snippet == null)
+                    if (linkedPoint.ParentInTree == null && linkedPoint.Snippet == null)
                     {
-                        _link.ParentInTree = nextNode;
-                        nodesToVisit.Enqueue(_link);
+                        linkedPoint.ParentInTree = nextNode;
+                        nodesToVisit.Enqueue(linkedPoint);
                     }
                 }
             }
@@ -165,8 +165,6 @@ namespace Quadanor.Riddlord.Interactions
                 path.Add(point.Transform);
                 TracePath(point.ParentInTree, ref path);
             }
-            else
-                return;
         }
 
         public void CheckPuzzle()

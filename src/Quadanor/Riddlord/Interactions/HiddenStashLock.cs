@@ -97,10 +97,10 @@ namespace Quadanor.Riddlord.Interactions
             if (previousPointerPosition == Vector3.zero)
                 previousPointerPosition = currentPointerPosition;
 
-            Vector3 a = currentPointerPosition - objectCenter;
-            Vector3 b = previousPointerPosition - objectCenter;
+            Vector3 currentOffset = currentPointerPosition - objectCenter;
+            Vector3 previousOffset = previousPointerPosition - objectCenter;
 
-            float angle = Mathl.GetAngle(a, b) / Mathf.Rad2Deg * Direction;
+            float angle = Mathl.GetAngle(currentOffset, previousOffset) / Mathf.Rad2Deg * Direction;
 
             Drag += angle;
 

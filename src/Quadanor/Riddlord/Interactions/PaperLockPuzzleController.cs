@@ -40,7 +40,6 @@ namespace Quadanor.Riddlord.Interactions
                 else
                 {
                     circlesSolvedCount++;
-                    continue;
                 }
             }
 

@@ -137,10 +137,10 @@ namespace Quadanor.Riddlord.Interactions
         public void CheckAngels()
         {
             BaseSnapAngle = ZodiacBaseRotation.Instance.SnapAngle;
-            foreach (var RS in Runes) //change on All rune from list
+            foreach (var rune in Runes) //change on All rune from list
             {
 
-                RS.CheckState(BaseSnapAngle);
+                rune.CheckState(BaseSnapAngle);
             }
         }      
 
@@ -232,13 +232,13 @@ namespace Quadanor.Riddlord.Interactions
         /// RuneOnPlace is keyed by CorrectAngle, so an existing entry with the same angle is
         /// replaced rather than causing a duplicate key error.
         /// </summary>
-        public void AddRuneToList(RuneController _r)
+        public void AddRuneToList(RuneController rune)
         {            
-            Runes.Remove(_r);
-            PlaceRunes.Add(_r);
-            if (RuneOnPlace.ContainsKey(_r.CorrectAngle)) RuneOnPlace.Remove(_r.CorrectAngle);
-            RuneOnPlace.Add(_r.CorrectAngle, _r);
-            ChangeSlotValue(_r.SlotIndex);
+            Runes.Remove(rune);
+            PlaceRunes.Add(rune);
+            if (RuneOnPlace.ContainsKey(rune.CorrectAngle)) RuneOnPlace.Remove(rune.CorrectAngle);
+            RuneOnPlace.Add(rune.CorrectAngle, rune);
+            ChangeSlotValue(rune.SlotIndex);
         }
 
         public void PlaySoundPowerOn()
@@ -257,12 +257,12 @@ namespace Quadanor.Riddlord.Interactions
             }
         }
 
-        public void RemoveRuneFromList(RuneController _r)
+        public void RemoveRuneFromList(RuneController rune)
         {            
-            Runes.Add(_r);
-            PlaceRunes.Remove(_r);
-            if (RuneOnPlace.ContainsKey(_r.CorrectAngle)) RuneOnPlace.Remove(_r.CorrectAngle);
-            ChangeSlotValue(_r.SlotIndex);
+            Runes.Add(rune);
+            PlaceRunes.Remove(rune);
+            if (RuneOnPlace.ContainsKey(rune.CorrectAngle)) RuneOnPlace.Remove(rune.CorrectAngle);
+            ChangeSlotValue(rune.SlotIndex);
         }
 
         /// <summary>
@@ -315,9 +315,9 @@ namespace Quadanor.Riddlord.Interactions
 
         private void HighlightNecessaryRune()
         {
-            foreach (var _r in StartRunes)
+            foreach (var rune in StartRunes)
             {
-                _r.DisableEmission();
+                rune.DisableEmission();
             }
         }
         /// <summary>
@@ -399,16 +399,16 @@ namespace Quadanor.Riddlord.Interactions
 
         public void SetDescriptionOfCapInPopUP(int _index)
         {
-            foreach(Reaction temp in ReactionsOfCapPickUP.reactions)
+            foreach(Reaction reaction in ReactionsOfCapPickUP.reactions)
             {
-                if (temp.GetType() == typeof(ShowPopUpReaction))
+                if (reaction.GetType() == typeof(ShowPopUpReaction))
                 {
                     Debug.Log("Find right Reaction");
-                    var init = temp as ShowPopUpReaction;
-                    init.Description = ItemLoc2.GetText(CapDescriptions[_index]);
+                    var popUpReaction = reaction as ShowPopUpReaction;
+                    popUpReaction.Description = ItemLoc2.GetText(CapDescriptions[_index]);
                     Debug.Log("Name of Cap   " + ItemLoc2.GetText(CapDescriptions[_index]));
-                    init.IDLanguageDescription = CapDescriptions[_index];
-                    init.Icon = _spritesForCaps[_index];
+                    popUpReaction.IDLanguageDescription = CapDescriptions[_index];
+                    popUpReaction.Icon = _spritesForCaps[_index];
                     break;
                 }
             }
@@ -425,8 +425,7 @@ namespace Quadanor.Riddlord.Interactions
                 Debug.Log(" You miss materials for Zodiac Puzzle");
                 return -1;
             }
-            int index = UnityEngine.Random.Range(0, CapsMat.Length);           
-            return index;
+            return UnityEngine.Random.Range(0, CapsMat.Length);
         }
 
         public void ActivateCapOnPuzzle()
@@ -436,8 +435,7 @@ namespace Quadanor.Riddlord.Interactions
 
         public void SetEmmisionForCap()
         {
-            var _r = CapsOnPuzzle.GetComponent<MeshRenderer>();
-            _r.material.EnableKeyword("_EMISSION");
+            CapsOnPuzzle.GetComponent<MeshRenderer>().material.EnableKeyword("_EMISSION");
         }
 
         /// <summary>
@@ -505,8 +503,8 @@ namespace Quadanor.Riddlord.Interactions
         /// </summary>
         public void LoadRadomeFromPref()
         {
-            int init = PlayerPrefs.GetInt(_isCapPickUp, -1);
-            if(init != -1)
+            int savedPickUp = PlayerPrefs.GetInt(_isCapPickUp, -1);
+            if(savedPickUp != -1)
             {
                 CapIsPicUP = true;
                 randIndex = PlayerPrefs.GetInt(_saveCap, -1);

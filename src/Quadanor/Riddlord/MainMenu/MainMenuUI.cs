@@ -5,12 +5,8 @@ using Quadanor.Core.User;
 using Quadanor.Riddlord.UI.Panels;
 using UnityEngine;
 
-#pragma warning disable 0108
-
 namespace Quadanor.Riddlord.MainMenu
 {
-#pragma warning restore 0108
-
     public class MainMenuUI : MonoBehaviour
     {
         public CreateUserPanel CreateUserPanel;
